@@ -796,7 +796,7 @@ namespace Data
 		/// Removes one copy for each listed card, front to back, consuming the input list. It stops
 		/// at the first card not in the backpack, and the depth counter caps recursion at 52 calls.
 		/// </summary>
-		public static void RemoveCard(List<SkillData> cards, int count)
+		public static void RemoveCard(List<SkillData> cards, int count = 0)
 		{
 			if (count++ > 50)
 			{
@@ -841,7 +841,7 @@ namespace Data
 		/// Removes listed equipment by reference in order, consuming the input list. It stops at
 		/// the first item not in the backpack, with the same recursion cap as RemoveCard.
 		/// </summary>
-		public static void RemoveEquip(List<Entity.EquipProperty> cards, int count)
+		public static void RemoveEquip(List<Entity.EquipProperty> cards, int count = 0)
 		{
 			if (count++ > 50)
 			{

@@ -419,7 +419,7 @@ namespace Data
         
         
         
-        public static SkillRandomData2 GetSkillRandomData1()
+        public static SkillRandomData GetSkillRandomData1()
         {
             // Picks the row whose Number is the literal text "Number", not one chosen by the
             // caller.
@@ -433,7 +433,7 @@ namespace Data
             return null;
         }
         
-        public static SkillRandomData2 GetSkillRandomData2()
+        public static SkillRandomData GetSkillRandomData2()
         {
             foreach (var skill in SkillConfig.skill2_random)
             {

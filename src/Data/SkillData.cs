@@ -35,18 +35,18 @@ namespace Data
         public List<CardPic> card_pic;
         public List<ParticalData> partical_config;
         public List<ParticalData> line_config;
-        public List<SkillRandomData2> skill1_random;
-        public List<SkillRandomData2> skill2_random;
+        public List<SkillRandomData> skill1_random;
+        public List<SkillRandomData> skill2_random;
     }
     //===================================================================Skill1RandomConfig
     public class Skill1RandomConfig
     {
-        public List<SkillRandomData2> skill1_random;
+        public List<SkillRandomData> skill1_random;
     }
     //===================================================================Skill2RandomConfig
     public class Skill2RandomConfig
     {
-        public List<SkillRandomData2> skill2_random;
+        public List<SkillRandomData> skill2_random;
     }
     //===================================================================TexiaoAnimatorConfig
     public class TexiaoAnimatorConfig

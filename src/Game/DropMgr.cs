@@ -353,7 +353,7 @@ namespace Game
         /// <param name="equipNum"></param>
         /// <param name="level"></param>
         /// <returns></returns>
-        public static List<Entity.EquipProperty> GetWeaponList(string str, int equipNum, int level)
+        public static List<Entity.EquipProperty> GetWeaponList(string str, int equipNum, int level = 0)
         {
             var map = GetWeaponMap();
 

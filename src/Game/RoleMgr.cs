@@ -108,7 +108,7 @@ namespace Game {
                     if (data.CurChangeValue == null) {
                         data.CurChangeValue = new CurChangeValue () { curHp = role.GetMaxHp(), curMp = role.GetMaxMp() };
                     }
-                    role.StateControl = new Game.Role.States.StateControl (role);
+                    role.StateControl = new Role.States.StateControl (role);
                 }
             }
             Roles.Add (role.RoleIndex, role);
@@ -147,8 +147,8 @@ namespace Game {
 
             // Only one fighter may stand at a position per side. An occupied position returns
             // null.
-            foreach (var role in camp == Role.Camp.enemy ? Enemys : Heroes) {
-                if (role.Value.Pos == pos) {
+            foreach (var item in camp == Role.Camp.enemy ? Enemys : Heroes) {
+                if (item.Value.Pos == pos) {
                     return null;
                 }
             }
@@ -225,7 +225,7 @@ namespace Game {
                     role.RoleUi = go.GetComponent<Role.RoleUI> ();
                     go.transform.localPosition = Vector3.zero;
                     role.RoleUi.Init (flag, role);
-                    role.StateControl = new Game.Role.States.StateControl (role);
+                    role.StateControl = new Role.States.StateControl (role);
                 }
             }
 
@@ -445,7 +445,7 @@ namespace Game {
         /// <param name="config"></param>
         /// <param name="level"></param>
         /// <returns></returns>
-        public static RoleProperty GetRoleByName (RoleData config, int level) {
+        public static RoleProperty GetRoleByName (RoleData config, int level = 0) {
             // The level is raised to at least config.Level and then to at least MIn_level.
             int this_level = level < config.Level ? config.Level : level;
             //生产怪物

@@ -65,7 +65,7 @@ namespace Game
         /// Enters battle without destroying the current screens. Canvas children are only
         /// deactivated, so MainScene(true) can restore them after the fight.
         /// </summary>
-        public static void FightScene(SceneGameData data,bool isTrain, bool isBoss, bool isSpecial = false, bool isElite = false)
+        public static void FightScene(SceneGameData data,bool isTrain = true, bool isBoss = false, bool isSpecial = false, bool isElite = false)
         {
             if (RoleMgr.GetMe() != null)
             {
@@ -248,7 +248,7 @@ namespace Game
             CreateUiByName("Pack scene");
         }
 
-        public static void MessageBoxUi(string str, Action ok, Action no = null)
+        public static void MessageBoxUi(string str, Action ok = null, Action no = null)
         {
             var obj = CreateUiByName("message1 scene");
             if (obj != null)
@@ -275,7 +275,7 @@ namespace Game
         /// Optional lists (c skills, w equips, m medics) may be null. They go straight to
         /// GetRewardUI.Init, which decides what to display.
         /// </summary>
-        public static void GetRewardUi(string type, string text, Action ok, string icon = null, List<SkillData> c = null, List<EquipProperty> w = null, List<MedicProperty> m = null, string title = null)
+        public static void GetRewardUi(string type, string text, Action ok = null, string icon = null, List<SkillData> c = null, List<EquipProperty> w = null, List<MedicProperty> m = null, string title = null)
         {
             var obj = CreateUiByName("reward scene");
             if (obj != null)
@@ -342,7 +342,7 @@ namespace Game
             }
         }
 
-        public static void ChooseCardUnlockUi(List<SkillData> list, Action func)
+        public static void ChooseCardUnlockUi(List<SkillData> list, Action func = null)
         {
             var obj = CreateUiByName("card choose");
             if (obj != null)

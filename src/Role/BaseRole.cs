@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Animation;
-using Common;
 using DropHp;
 using Entity;
 using Game;
-using HelpDataReader;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Role.States;
@@ -769,7 +767,7 @@ namespace Role
         /// <summary>
         /// Kill hooks run before IsDead is set, so during them this role still counts as alive.
         /// </summary>
-        public virtual void OnDead(BaseRole role,float lv,float damageEx)
+        public virtual void OnDead(BaseRole role,float lv = 0,float damageEx = 0)
         {
             role?.OnKill1(this,role,damageEx);
             foreach (var role1 in GetFriendsNotMe())
@@ -811,7 +809,7 @@ namespace Role
             OnAttacking_att(null, mode, target, damageEx, 0);
         }
         //释放技技
-        public void OnSkillEx(BaseSkill skill,SkillData mode,BaseRole target,int pos,float damageEx,bool isHeroPos)
+        public void OnSkillEx(BaseSkill skill,SkillData mode,BaseRole target,int pos,float damageEx = 0,bool isHeroPos = false)
         {
             EffectData effectData = JsonDataMgr.GetEffectDataByName(mode.Xiaoguo1.Effect);
             if (effectData == null || !effectData.Type.Equals("duochongshifa"))
@@ -1819,7 +1817,7 @@ namespace Role
         /// <summary>
         /// 连续施法
         /// </summary>
-        public void OnAttacking_skill(BaseSkill skill,SkillData data,BaseRole target,int pos,float damageEx,int timer,bool isHeroPos)
+        public void OnAttacking_skill(BaseSkill skill,SkillData data,BaseRole target,int pos = 0,float damageEx = 0,int timer = 0,bool isHeroPos = false)
         {
             Target config = data.Target;
             Xiaoguo config1 = data.Xiaoguo1;

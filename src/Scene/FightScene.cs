@@ -137,7 +137,7 @@ namespace Scene
                     // Enemy keys are slot positions stored as strings, e.g. "3" puts that monster
                     // in slot 3. A key that is not a whole number throws here.
                     var pos = Convert.ToInt32(pair.Key);
-                    roleMgr.CreateRole(Role.Camp.enemy, name, pos,level:data.monsterLevel,crit:false);
+                    roleMgr.CreateRole(Role.Camp.enemy, name, pos,level:data.monsterLevel);
                 }
             }
             

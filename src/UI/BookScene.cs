@@ -150,7 +150,7 @@ namespace UI
 
         private void UpdateCard(int num)
         {
-            Transform skill = cards.Find("skill" + (num+1));
+            Transform skill = this.cards.Find("skill" + (num+1));
             if (skill == null)
             {
                 return;

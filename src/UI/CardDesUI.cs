@@ -1,4 +1,5 @@
 using Data;
+using Game;
 using UI.Result;
 using UnityEngine;
 using UnityEngine.EventSystems;

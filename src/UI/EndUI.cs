@@ -34,7 +34,7 @@ namespace UI
             var playerData = FileMgr.GameData.HeroData;
             // Kills of each tier and the hero level are weighted by config constants, then halved
             // once per prayer.
-            var exp = roundData.common * CommonConfig.common_exp + roundData.elite * CommonConfig.elite_exp + roundData.boss * CommonConfig.boss_exp
+            float exp = roundData.common * CommonConfig.common_exp + roundData.elite * CommonConfig.elite_exp + roundData.boss * CommonConfig.boss_exp
                 + playerData.level * CommonConfig.player_exp;
             var prayNum = FileMgr.GameData.SceneData.prayNum;
             // With two prayers the multiplier is 0.25, so a base of 400 becomes 100. With zero

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Data;
 using Game;
+using Entity;
 using UnityEngine.EventSystems;
 
 namespace UI

@@ -1,4 +1,3 @@
-using BK;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

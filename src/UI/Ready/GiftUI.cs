@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Data;
 using Game;
 using UnityEngine.UI;
-using BK;
 
 namespace UI.Ready
 {

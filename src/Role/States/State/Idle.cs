@@ -1,4 +1,5 @@
 using UI;
+using Data;
 using UnityEngine;
 
 namespace Role.States.State

@@ -1,0 +1,12 @@
+namespace DropHp
+{
+    public enum DropHpType
+    {
+        none,
+        add,
+        drop,
+        crit,
+        miss,
+        dead
+    }
+}

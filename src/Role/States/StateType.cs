@@ -1,0 +1,10 @@
+namespace Role.States
+{
+    public enum StateType
+    {
+        idle,
+        att,
+        hit,
+        dead
+    }
+}

@@ -1,0 +1,6 @@
+namespace Skill.Skills
+{
+    public interface ISkillContinued
+    {
+    }
+}
