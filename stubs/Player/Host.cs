@@ -55,7 +55,10 @@ public static class Host
                 continue;
             }
             var text = child.GetComponent<Text>();
-            sb.AppendLine(indent + child.name + (text != null && text.text != "" ? ": " + text.text.Replace("\n", " / ") : ""));
+            var slider = child.GetComponent<Slider>();
+            var toggle = child.GetComponent<Toggle>();
+            sb.AppendLine(indent + child.name + (text != null && text.text != "" ? ": " + text.text.Replace("\n", " / ") : "")
+                + (slider != null ? " = " + slider.value : "") + (toggle != null ? (toggle.isOn ? " [on]" : " [off]") : ""));
             sb.Append(Show(child, indent + "  "));
         }
         return sb.ToString();
