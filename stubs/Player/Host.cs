@@ -2,6 +2,7 @@
 // runs frames (dt 0.02 s) and reads the user's commands from standard input (see README.md).
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -38,10 +39,19 @@ public static class Host
     }
 
     /// <summary>
-    /// An object by its path, from the root or from Canvas.
+    /// An object by its path, from the root or from Canvas; a step "name#n" is the n-th active
+    /// child of that name (clones in a list share one name).
     /// </summary>
     public static GameObject Find(string path)
     {
+        var m = Regex.Match(path, @"^((.*)/)?([^/]*)#(\d+)(/.*)?$");
+        if (m.Success)
+        {
+            var parent = Find(m.Groups[1].Success ? m.Groups[2].Value : "Canvas");
+            var child = parent == null ? null : parent.transform.Cast<Transform>().Where(c => c.gameObject.activeSelf && c.name == m.Groups[3].Value).ElementAtOrDefault(int.Parse(m.Groups[4].Value) - 1);
+            child = child == null || m.Groups[5].Value == "" ? child : child.Find(m.Groups[5].Value.Substring(1));
+            return child == null ? null : child.gameObject;
+        }
         return GameObject.Find(path) ?? GameObject.Find("Canvas/" + path);
     }
 
