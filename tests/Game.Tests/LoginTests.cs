@@ -35,7 +35,7 @@ namespace Game.Tests
             FileMgr.GameData = null;
             Boot();
             Click(Login + "/center/continue");
-            Assert.NotNull(Scene.MainScene.GetMe());
+            Assert.True(Scene.MainScene.GetMe() != null);
             Assert.Equal(scenes, FileMgr.GameData.SceneData.scenes.Count);
         }
 
