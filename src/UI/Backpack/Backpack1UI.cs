@@ -348,7 +348,7 @@ namespace UI.Backpack
             {
                 return;
             }
-            int index = Convert.ToInt32(t.parent.name.Replace("weapon bg", "")) - 1;
+            int index = Convert.ToInt32(t.parent.name.Replace("weapon bg", "").Replace("skill bg", "")) - 1;
             Weapon2Equip(t, index);
         }
         //从装备栏到，背包
@@ -363,9 +363,12 @@ namespace UI.Backpack
             {
                 return;
             }
-            Destroy(t.gameObject);
             List<EquipProperty> pack = FileMgr.GameData.BackpackData.curEquips;
-            FileMgr.AddEquip(weapon.equipProperty);
+            if (!FileMgr.AddEquip(weapon.equipProperty))
+            {
+                return;
+            }
+            Destroy(t.gameObject);
             pack[index] = null;
             UpdateUi();
             // Clearing a two-hand weapon unlocks both hand slots.
