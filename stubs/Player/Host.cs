@@ -111,16 +111,22 @@ public static class Host
                 var d = Regex.Match(arg, @"^(.*?)\s(-?[\d.]+)\s(-?[\d.]+)(\s(.*))?$");
                 go = Find(d.Groups[1].Value);
                 var to = new Vector2(float.Parse(d.Groups[2].Value), float.Parse(d.Groups[3].Value));
+                var over = d.Groups[5].Value == "" ? null : Find(d.Groups[5].Value);
                 Engine.BeginDrag(go, go.transform.position);
                 Engine.Frame(Dt);
-                if (d.Groups[5].Value != "")
+                if (over != null)
                 {
-                    Engine.PointerEnter(Find(d.Groups[5].Value));
-                    Engine.MouseEnter(Find(d.Groups[5].Value));
+                    Engine.PointerEnter(over);
+                    Engine.MouseEnter(over);
                 }
                 Engine.Drag(go, to);
                 Engine.Frame(Dt);
                 Engine.EndDrag(go, to);
+                if (over != null)
+                {
+                    Engine.PointerExit(over);
+                    Engine.MouseExit(over);
+                }
                 break;
             default:
                 go = Find(arg);
