@@ -436,7 +436,7 @@ namespace UnityEngine
         {
             get
             {
-                string path = Engine.PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityStandIn", "Program");
+                string path = Engine.PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "UnityStandIn", "Program");
                 Directory.CreateDirectory(path);
                 return path;
             }
