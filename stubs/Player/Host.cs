@@ -76,7 +76,8 @@ public static class Host
             case "quit":
                 return false;
             case "show":
-                Console.Write(Show((arg == "" ? Find("Canvas") : Find(arg)).transform));
+                go = arg == "" ? Find("Canvas") : Find(arg);
+                Console.Write(go == null ? "no object " + arg + "\n" : Show(go.transform));
                 return true;
             case "wait":
                 Wait(float.Parse(arg));

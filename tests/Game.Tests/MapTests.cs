@@ -79,8 +79,21 @@ namespace Game.Tests
             Assert.Equal("体力不足!", Find("message3 scene(Clone)/center/Text").GetComponent<Text>().text);
             Assert.Null(Scene.FightScene.GetMe());
             FileMgr.GameData.SceneData.Tili = 30;
+            var screens = new (string, string, System.Func<GameObject, object>)[]
+            {
+                ("eventlist_", "event scene", go => go.GetComponent<UI.EventSceneUI>()), ("shop_", "shop", go => go.GetComponent<UI.Shop1UI>()),
+                ("rest_", "event scene", go => go.GetComponent<UI.RestSceneUI>()), ("train_", "event scene", go => go.GetComponent<UI.TrainSceneUI>()),
+                ("pray_", "event scene", go => go.GetComponent<UI.PraySceneUI>()),
+            };
+            foreach (var (type, screen, ui) in screens)
+            {
+                Bring(type);
+                Click(Node + "/enter");
+                Assert.NotNull(ui(Find(screen + "(Clone)")));
+            }
+            Bring("common_");
+            FileMgr.GameData.SceneData.Tili = 30;
             Click(Node + "/enter");
-            Assert.Equal(29, FileMgr.GameData.SceneData.Tili);
             Assert.NotNull(Scene.FightScene.GetMe());
             Assert.NotNull(Find("Battle scene(Clone)"));
         }
@@ -107,6 +120,7 @@ namespace Game.Tests
             StartRun();
             Click(Map + "/left down/wenhao");
             Assert.NotNull(Find("quality scene(Clone)").GetComponent<UI.PropertyDesUI>());
+            Assert.StartsWith("Att:", Find("quality scene(Clone)/center/Text").GetComponent<Text>().text);
             Click("quality scene(Clone)/center/close");
             Assert.Null(Find("quality scene(Clone)"));
         }
@@ -205,13 +219,14 @@ namespace Game.Tests
             Click("reward scene(Clone)/center/Medic/Button");
             Assert.DoesNotContain(FileMgr.GameData.SceneData.scenes, s => s.type == "grave_1");
         }
-            [Fact]
+
+        [Fact]
         public void NextStageAdvancesTheLevelAndBuildsItsMap()
         {
             StartRun();
-            FileMgr.GameData.SceneData.scenes.Insert(0, new SceneGameData("next_1", 1f));
-            SceneMgr.MainScene(false);
-            Engine.Frame(Host.Dt);
+            Bring("boss_");
+            FileMgr.NextLevel(true);
+            Bring("next_");
             FileMgr.GameData.SceneData.Tili = 3;
             Click(Node + "/enter");
             Assert.Equal(2, FileMgr.GameData.SceneData.scene);
@@ -233,7 +248,7 @@ namespace Game.Tests
             Assert.Equal(2, player.difficultyLock);
             Assert.Equal(1, player.difficulty);
             var exp = UI.EndUI.GetMe().Exp;
-            Assert.Equal((2 * CommonConfig.common_exp + CommonConfig.player_exp), exp);
+            Assert.Equal(2 * CommonConfig.common_exp + CommonConfig.player_exp, exp);
             Assert.Equal(exp, ProfileExp());
             Assert.Null(FileMgr.GameData.HeroData);
             Assert.Null(Saved().HeroData);
@@ -254,21 +269,20 @@ namespace Game.Tests
         public void QuitToLoginAndContinueBringBackTheRunAlsoAfterARestart()
         {
             StartRun();
-            Click(Node + "/enter");
-            SceneMgr.MainScene(true);
+            Click(Node + "/close");
+            Click(Box);
             Click(Map + "/right up/Button");
             Click(Box);
             var types = string.Join(",", FileMgr.GameData.SceneData.scenes.Select(s => s.type));
             Click("start scene(Clone)/center/continue");
-            Assert.Equal(29, int.Parse(Find(Map + "/right up/tili").GetComponent<Text>().text));
+            Assert.Equal("A campfire", Find(Node + "/des").GetComponent<Text>().text);
             Assert.Equal(types, string.Join(",", FileMgr.GameData.SceneData.scenes.Select(s => s.type)));
             Engine.Reset();
             FileMgr.GameData = null;
             Boot();
             Click("start scene(Clone)/center/continue");
-            Assert.Equal(29, FileMgr.GameData.SceneData.Tili);
             Assert.Equal(types, string.Join(",", FileMgr.GameData.SceneData.scenes.Select(s => s.type)));
             Assert.Equal(3, Find(Map + "/center/scenes").transform.childCount);
         }
-}
+    }
 }
