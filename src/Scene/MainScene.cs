@@ -246,9 +246,9 @@ namespace Scene
             {
                 return;
             }
-            // The player is rebuilt before values are read. The local 'player' was fetched earlier
-            // and may refer to the previous instance.
+            // The player is rebuilt before values are read.
             RoleMgr.GetMe().CreatePlayer();
+            player = RoleMgr.GetMe().Player;
             Transform bloodNum = hp.parent.Find("blood_num");
             bloodNum.Find("shield").GetComponent<Text>().text = "";
             bloodNum.Find("Text (1)").gameObject.SetActive(false);

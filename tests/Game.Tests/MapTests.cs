@@ -77,7 +77,7 @@ namespace Game.Tests
             FileMgr.GameData.SceneData.Tili = 0;
             Click(Node + "/enter");
             Assert.Equal("体力不足!", Find("message3 scene(Clone)/center/Text").GetComponent<Text>().text);
-            Assert.Null(Scene.FightScene.GetMe());
+            Assert.True(Scene.FightScene.GetMe() == null);
             FileMgr.GameData.SceneData.Tili = 30;
             var screens = new (string, string, System.Func<GameObject, object>)[]
             {
@@ -141,6 +141,14 @@ namespace Game.Tests
             Click(Map + "/leftup/Pray");
             Assert.Equal("已经祈祷过了", Find("message3 scene(Clone)/center/Text").GetComponent<Text>().text);
             Assert.Equal(1, FileMgr.GameData.SceneData.prayNum);
+        }
+
+        [Fact]
+        public void HpLabelFollowsAChangeOnTheMap()
+        {
+            StartRun();
+            FileMgr.AddCurHp(-10);
+            Assert.Equal(Mathf.Floor(FileMgr.GameData.HeroData.CurChangeValue.curHp).ToString(), Find(Map + "/leftup/bloodbar/blood_num/hp").GetComponent<Text>().text);
         }
 
         [Fact]
