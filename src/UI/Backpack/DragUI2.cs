@@ -60,6 +60,7 @@ namespace UI.Backpack
             }
             if (!GameMgr.GetMe().canEnter)
             {
+                Game.SceneMgr.MessageBox3Ui("行动中");
                 return;
             }
             //战斗界面，可以拖动到目标身上释放
