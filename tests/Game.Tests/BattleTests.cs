@@ -314,10 +314,6 @@ namespace Game.Tests
             Assert.True(dragon.GetCurHp() < hp);
             Host.Wait(0.6f);
             Assert.True(player.GetCurMp() < mp);
-            if (GameMgr.GetMe().canEnter)
-            {
-                Click(Fight + "/enter");
-            }
             for (int i = 0; i < 300 && player.SkillControl.Skills[5].IsOpen; i++)
             {
                 if (GameMgr.GetMe().canEnter)
