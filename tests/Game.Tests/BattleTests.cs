@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Data;
 using Game;
 using UnityEngine;
@@ -10,19 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class BattleTests : GameTest, IDisposable
+    public class BattleTests : GameTest
     {
         private const string Fight = "Battle scene(Clone)";
-
-        /// <summary>
-        /// FightScene.GetMe() keeps this test's destroyed fight screen; a later test that checks
-        /// it with Assert.Null (MapTests) must not see it.
-        /// </summary>
-        void IDisposable.Dispose()
-        {
-            typeof(Scene.FightScene).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Dispose();
-        }
 
         /// <summary>
         /// Puts the node of that type first on the map, rebuilds the map and enters the node.

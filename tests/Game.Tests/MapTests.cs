@@ -61,7 +61,7 @@ namespace Game.Tests
             Assert.Equal(50, data.CurGameRoundData.Gold);
             Assert.Single(data.BackpackData.equips);
             Assert.Equal(2, data.BackpackData.cards.Values.Sum(c => c.Count));
-            Assert.NotNull(Scene.MainScene.GetMe());
+            Assert.True(Scene.MainScene.GetMe() != null);
             Assert.Equal("30", Find(Map + "/right up/tili").GetComponent<Text>().text);
             Assert.Equal(3, Find(Map + "/center/scenes").transform.childCount);
             var saved = Saved();
@@ -94,7 +94,7 @@ namespace Game.Tests
             Bring("common_");
             FileMgr.GameData.SceneData.Tili = 30;
             Click(Node + "/enter");
-            Assert.NotNull(Scene.FightScene.GetMe());
+            Assert.True(Scene.FightScene.GetMe() != null);
             Assert.NotNull(Find("Battle scene(Clone)"));
         }
 

@@ -171,7 +171,7 @@ namespace Game.Tests
             var count = FileMgr.GameData.SceneData.scenes.Count;
             Click(Shop + "leave");
             Assert.Null(Find("shop(Clone)"));
-            Assert.NotNull(Scene.MainScene.GetMe());
+            Assert.True(Scene.MainScene.GetMe() != null);
             Assert.Equal(count - 1, FileMgr.GameData.SceneData.scenes.Count);
             Assert.DoesNotContain(FileMgr.GameData.SceneData.scenes, s => s.type == "shop_1");
         }
