@@ -171,8 +171,9 @@ namespace Game.Tests
             Assert.Contains("post_1", Types());
             Assert.Contains("grave_1", Types());
 
+            Assert.False(FileMgr.NextScene());
             Assert.True(FileMgr.NextScene());
-            Assert.Equal(2, FileMgr.GameData.SceneData.scene);
+            Assert.Equal(3, FileMgr.GameData.SceneData.scene);
         }
 
         [Fact]
@@ -249,7 +250,7 @@ namespace Game.Tests
             Assert.Null(JsonDataMgr.GetSkillDataByName("x"));
             Assert.Null(JsonDataMgr.GetEffectDataByName("none"));
             Assert.Null(JsonDataMgr.GetCardDataBySkillName("x"));
-            Assert.Null(JsonDataMgr.GetSceneConfigByName("scene_2"));
+            Assert.Null(JsonDataMgr.GetSceneConfigByName("scene_3"));
             Assert.Null(JsonDataMgr.GetMusicDataByNumber("x"));
             Assert.Null(JsonDataMgr.GetCardTagDataByName(99));
             Assert.Null(EquipMgr.GetEquipByName("x"));
