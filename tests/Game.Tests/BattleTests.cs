@@ -276,7 +276,7 @@ namespace Game.Tests
             Engine.PointerDown(icon, Vector2.zero);
             Host.Wait(0.3f);
             Assert.True(des.activeSelf);
-            Assert.Equal("Attack up", des.transform.Find("Image/name").GetComponent<Text>().text);
+            Assert.Equal("攻击提升", des.transform.Find("Image/name").GetComponent<Text>().text);
             Engine.PointerUp(icon, Vector2.zero);
             Assert.False(des.activeSelf);
             // the burn hurts each second once the fight runs again
@@ -306,7 +306,7 @@ namespace Game.Tests
             Drag(pack + "6/skill(Clone)", 500, "Battle /Enemy group/5");
             var bar = Find("Battle /Hero group/5/Role(Clone)/yindao");
             Assert.NotNull(bar);
-            Assert.Equal("Blade storm", bar.transform.Find("Name").GetComponent<TextMesh>().text);
+            Assert.Equal("剑刃风暴", bar.transform.Find("Name").GetComponent<TextMesh>().text);
             Click(Fight + "/enter");
             var hp = dragon.GetCurHp();
             var mp = player.GetCurMp();

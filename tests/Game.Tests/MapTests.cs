@@ -110,7 +110,7 @@ namespace Game.Tests
             Assert.Equal(count - 1, FileMgr.GameData.SceneData.scenes.Count);
             Assert.Equal("rest_1", FileMgr.GameData.SceneData.scenes[0].type);
             Assert.NotSame(map, Scene.MainScene.GetMe());
-            Assert.Equal("A campfire", Find(Node + "/des").GetComponent<Text>().text);
+            Assert.Equal("营火", Find(Node + "/des").GetComponent<Text>().text);
             Assert.Equal(count - 1, Saved().SceneData.scenes.Count);
         }
 
@@ -283,7 +283,7 @@ namespace Game.Tests
             Click(Box);
             var types = string.Join(",", FileMgr.GameData.SceneData.scenes.Select(s => s.type));
             Click("start scene(Clone)/center/continue");
-            Assert.Equal("A campfire", Find(Node + "/des").GetComponent<Text>().text);
+            Assert.Equal("营火", Find(Node + "/des").GetComponent<Text>().text);
             Assert.Equal(types, string.Join(",", FileMgr.GameData.SceneData.scenes.Select(s => s.type)));
             Engine.Reset();
             FileMgr.GameData = null;

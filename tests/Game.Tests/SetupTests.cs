@@ -30,7 +30,7 @@ namespace Game.Tests
             Assert.StartsWith("<size=30>8</size>", Text(Choose + "/quality/intellect"));
             Assert.Equal("g_2_1", Find(Choose + "/gift1").GetComponent<SkillIconUI>().cardData.Number);
             Click(Choose + "/jixu");
-            Assert.Equal("Mage没有满足使用条件", Text("message3 scene(Clone)/center/Text"));
+            Assert.Equal("法师没有满足使用条件", Text("message3 scene(Clone)/center/Text"));
             Click(Choose + "/heroes/hero(Clone)#3");
             Click(Choose + "/jixu");
             Assert.Null(FileMgr.GameData.CurGameRoundData);
@@ -62,14 +62,14 @@ namespace Game.Tests
             Click("card xuanze(Clone)/center/cards/skill3");
             Click("card xuanze(Clone)/center/bg/choose");
             Assert.Equal("z_3_1", FileMgr.GameData.GameGiftData.cards[0]);
-            Assert.Equal("Heal", Text(Panel + "/gift7/card1/card name"));
+            Assert.Equal("治疗", Text(Panel + "/gift7/card1/card name"));
             Click(Panel + "/gift7/jian");
             Click(Panel + "/gift8/jia");
             Click(Panel + "/gift8/card1/setting");
             Click("card type(Clone)/center/types/card tag(Clone)#2");
             Click("card type(Clone)/center/bg/close");
             Assert.Equal(2, FileMgr.GameData.GameGiftData.nocardtype[0]);
-            Assert.Equal("Focus", Text(Panel + "/gift8/card1/card name"));
+            Assert.Equal("专注", Text(Panel + "/gift8/card1/card name"));
             Assert.Equal(0, FileMgr.GameData.GameGiftData.gifts["gift7"]);
         }
 
@@ -80,12 +80,12 @@ namespace Game.Tests
             Click(Choose + "/tujian");
             Click("tujian scene(Clone)/center/card type/Toggle9");
             var card = Find("tujian scene(Clone)/center/cards/skill1");
-            Assert.Equal("Poison cloud", card.GetComponent<Card1UI>().cardData.Des_name);
+            Assert.Equal("毒云", card.GetComponent<Card1UI>().cardData.Des_name);
             Assert.True(card.transform.Find("Button/lock").gameObject.activeSelf);
             Assert.Null(Find("tujian scene(Clone)/center/cards/skill2"));
             Engine.PointerDown(card, card.transform.position);
             Host.Wait(0.3f);
-            Assert.Equal("Poison cloud", Find("card des(Clone)/skill").GetComponent<Card1UI>().cardData.Des_name);
+            Assert.Equal("毒云", Find("card des(Clone)/skill").GetComponent<Card1UI>().cardData.Des_name);
             Engine.PointerUp(card, card.transform.position);
             Engine.Frame(Host.Dt);
             Assert.Null(Find("card des(Clone)"));
