@@ -12,20 +12,6 @@ namespace Game.Tests
     {
         private const string Fight = "Battle scene(Clone)";
 
-        /// <summary>
-        /// Puts the node of that type first on the map, rebuilds the map and enters the node.
-        /// </summary>
-        private static void EnterNode(string type)
-        {
-            var scenes = FileMgr.GameData.SceneData.scenes;
-            var node = scenes.Find(s => s.type == type);
-            scenes.Remove(node);
-            scenes.Insert(0, node);
-            SceneMgr.MainScene(false);
-            Engine.Frame(Host.Dt);
-            Click("main scene(Clone)/center/scenes/xuanxiang(Clone)/enter");
-        }
-
         private static void WaitTurn()
         {
             for (int i = 0; i < 2000 && !GameMgr.GetMe().canEnter; i++)

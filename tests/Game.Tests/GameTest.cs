@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Data;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,30 @@ namespace Game.Tests
             Boot();
             Click("start scene(Clone)/center/start");
             Click("choose scene(Clone)/center/jixu");
+        }
+
+        /// <summary>
+        /// Moves the first map node whose type starts with type to the front and rebuilds the map.
+        /// </summary>
+        protected static SceneGameData Bring(string type)
+        {
+            var scenes = FileMgr.GameData.SceneData.scenes;
+            var node = scenes.First(s => s.type.StartsWith(type));
+            scenes.Remove(node);
+            scenes.Insert(0, node);
+            SceneMgr.MainScene(false);
+            Engine.Frame(Host.Dt);
+            return node;
+        }
+
+        /// <summary>
+        /// Brings the node of that type first and enters it.
+        /// </summary>
+        protected static SceneGameData EnterNode(string type)
+        {
+            var node = Bring(type);
+            Click("main scene(Clone)/center/scenes/xuanxiang(Clone)/enter");
+            return node;
         }
 
         protected static GameObject Find(string path)

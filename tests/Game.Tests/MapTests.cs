@@ -14,19 +14,6 @@ namespace Game.Tests
         private const string Node = Map + "/center/scenes/xuanxiang(Clone)";
         private const string Box = "message1 scene(Clone)/center/Image/queding";
 
-        /// <summary>
-        /// Moves the first node of the given type to the front and rebuilds the map.
-        /// </summary>
-        private static void Bring(string type)
-        {
-            var scenes = FileMgr.GameData.SceneData.scenes;
-            var node = scenes.First(s => s.type.StartsWith(type));
-            scenes.Remove(node);
-            scenes.Insert(0, node);
-            SceneMgr.MainScene(false);
-            Engine.Frame(Host.Dt);
-        }
-
         private static float ProfileExp()
         {
             var player = FileMgr.GameData.PlayerData;

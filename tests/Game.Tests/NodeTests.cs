@@ -14,18 +14,12 @@ namespace Game.Tests
         /// <summary>
         /// Starts a run, puts the first node of that type first on the map, rebuilds the map and enters it.
         /// </summary>
-        private SceneGameData EnterNode(string type, string scene = null)
+        private SceneGameData StartAt(string type, string scene = null)
         {
             StartRun();
-            var scenes = FileMgr.GameData.SceneData.scenes;
-            var node = scenes.First(s => s.type == type);
+            var node = FileMgr.GameData.SceneData.scenes.First(s => s.type == type);
             node.scene = scene ?? node.scene;
-            scenes.Remove(node);
-            scenes.Insert(0, node);
-            SceneMgr.MainScene(false);
-            Engine.Frame(Host.Dt);
-            Click("main scene(Clone)/center/scenes/xuanxiang(Clone)/enter");
-            return node;
+            return EnterNode(type);
         }
 
         private static string Cost(int n)
@@ -41,7 +35,7 @@ namespace Game.Tests
         [Fact]
         public void EventOptionPaysRollsAndItsEndCodeKeepsHidesOrCloses()
         {
-            var node = EnterNode("eventlist_1", "event_1");
+            var node = StartAt("eventlist_1", "event_1");
             var hero = FileMgr.GameData.HeroData;
             var hp = hero.CurChangeValue.curHp;
             var cards = Cards();
@@ -73,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void RestHealsCopiesACardAtLevelOneAndLevelsUpEachDearer()
         {
-            EnterNode("rest_1");
+            StartAt("rest_1");
             var skills = FileMgr.GameData.BackpackData.curSkills;
             for (int i = 0; i < 7; i++)
             {
@@ -99,7 +93,7 @@ namespace Game.Tests
         [Fact]
         public void PrayEmptiesAChosenSkillSlotForGoldAndSellsLuckOnce()
         {
-            EnterNode("pray_1");
+            StartAt("pray_1");
             var skills = FileMgr.GameData.BackpackData.curSkills;
             Assert.NotNull(skills[0]);
             Click(Node + "choose1");
@@ -119,7 +113,7 @@ namespace Game.Tests
         [Fact]
         public void TrainRaisesStatsForStaminaWithADearerPriceKeptInTheNode()
         {
-            var node = EnterNode("train_1");
+            var node = StartAt("train_1");
             var ep = FileMgr.GameData.HeroData.EventProperty;
             Click(Node + "choose1");
             Click(Reward + "Quality/Button");

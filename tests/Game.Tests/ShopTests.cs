@@ -22,13 +22,7 @@ namespace Game.Tests
         {
             StartRun();
             FileMgr.GameData.CurGameRoundData.Gold = gold;
-            var scenes = FileMgr.GameData.SceneData.scenes;
-            var shop = scenes.First(s => s.type == "shop_1");
-            scenes.Remove(shop);
-            scenes.Insert(0, shop);
-            SceneMgr.MainScene(false);
-            Engine.Frame(Host.Dt);
-            Click("main scene(Clone)/center/scenes/xuanxiang(Clone)/enter");
+            EnterNode("shop_1");
         }
 
         private static string Toasts()
