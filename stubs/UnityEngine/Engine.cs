@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public static Action<string> LogHandler { get; set; }
 
-        public static IEnumerable<GameObject> Roots => roots.ToArray();
-
         public static void Frame(float dt)
         {
             Time.deltaTime = dt;
