@@ -5,6 +5,7 @@ using System.IO;
 using System;
 using Random = UnityEngine.Random;
 using System.Collections.Generic;
+using System.Linq;
 using Entity;
 
 namespace Data
@@ -660,8 +661,9 @@ namespace Data
 
 		/// <summary>
 		/// Builds the event order by weighted draw. A rank bucket is eligible only once the number
-		/// already placed reaches its key, and each bucket's weight is its remaining size. The same
-		/// Roll twice in a row is rerolled, up to 19 retries, after which a repeat is accepted.
+		/// already placed reaches its key (or, when none is, the lowest remaining rank), and each
+		/// bucket's weight is its remaining size. The same Roll twice in a row is rerolled, up to
+		/// 19 retries, after which a repeat is accepted.
 		/// </summary>
 		public static List<SceneData2> GetRandomList(Dictionary<int, List<SceneData2>> inputList)
 		{
@@ -693,6 +695,10 @@ namespace Data
 					}
 					selects.Add(key);
 				}
+				if (selects.Count == 0)
+				{//没有可选的事件池时, 放入rank最小的事件池
+					selects.Add(keys.FindAll(key => inputList[key].Count > 0).Min());
+				}
 				int weightCount = 0;
 				foreach (var item in selects)
 				{
@@ -710,8 +716,8 @@ namespace Data
 					}
 					random -= inputList[key].Count;
 				}
-				// If no bucket is eligible yet, for example when every rank is above the placed
-				// count, tempGameList stays null and the while loop spins without progress.
+				// When no bucket is eligible yet, for example when every rank is above the placed
+				// count, the lowest remaining rank was taken above, so the while loop progresses.
 				if (tempGameList != null)
 				{
 					SceneData2 cur = tempGameList[random];
@@ -1272,7 +1278,7 @@ namespace Data
 			float total = RoleMgr.GetMe().Player.GetMaxHp();
 			var curValue = GameData.HeroData.CurChangeValue.curHp;
 			float newValue = curValue + value;
-			if (newValue < 0)
+			if (newValue < 1)
 			{
 				Debug.Log("在事件中死亡!!!");
 				newValue = 1f;

@@ -665,6 +665,7 @@ namespace Game
                             break;
                         }
                     }
+                    break;
                 }
             } while (equips.ToArray().Length < equipNum);
 
@@ -709,6 +710,7 @@ namespace Game
                     {
                         return list;
                     }
+                    break;
                 }
             } while (list.ToArray().Length < equipNum);
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Data;
 using Entity;
 using UnityEngine;
@@ -174,6 +175,41 @@ namespace Game.Tests
             Assert.False(FileMgr.NextScene());
             Assert.True(FileMgr.NextScene());
             Assert.Equal(3, FileMgr.GameData.SceneData.scene);
+        }
+
+        [Fact]
+        public void AnEventRankedAboveAllThatCanComeBeforeItIsPlacedLastInsteadOfHanging()
+        {
+            NewRun();
+            var events = JsonDataMgr.GetSceneConfigByName("scene_1").Event;
+            events.Values.Single(e => e.Roll == "boss_1").rank = 40;
+            var draw = Task.Run(() => FileMgr.GetScenesByEvent(events));
+            Assert.True(draw.Wait(5000));
+            Assert.Equal("boss_1", draw.Result.Last().Roll);
+        }
+
+        [Fact]
+        public void AnEventHitOfExactlyTheHerosHpLeavesOne()
+        {
+            StartRun();
+            FileMgr.GameData.HeroData.CurChangeValue.curHp = 10;
+            FileMgr.AddCurHp(-10);
+            Assert.Equal(1, FileMgr.GameData.HeroData.CurChangeValue.curHp);
+        }
+
+        [Fact]
+        public void ShopWeaponAndPotionDrawsAddOneItemPerRollByTheWeights()
+        {
+            StartRun();
+            var rare2 = JsonDataMgr.GetEquipDataByName("w_1");
+            JsonDataMgr.EquipConfig.weapon_config.Add(new EquipData { Number = "w_rare2", Rare = 2, Type = rare2.Type });
+            JsonDataMgr.SceneConfig.weapon_roll.Add(new WeaponRollData { Number = "wr_two", Rare = new Dictionary<string, int> { { "1", 1 }, { "2", 1 } }, type = new Dictionary<string, int> { { rare2.Type.ToString(), 1 } } });
+            var weapons = DropMgr.GetShopWeaponList("wr_two", 200);
+            Assert.Equal(200, weapons.Count);
+            Assert.InRange(weapons.Count(w => w.Number == "w_1"), 80, 120);
+            // rm_1 weighs md_1 2 to md_2 1
+            var potions = DropMgr.GetShopMedicList("rm_1", 300);
+            Assert.InRange(potions.Count(m => m.Number == "md_2"), 70, 130);
         }
 
         [Fact]
