@@ -292,7 +292,7 @@ namespace Game {
             // This walks a snapshot of the keys. Roles removed during the loop are skipped, and
             // roles added during the loop wait until the next frame.
             var keys2 = new List<int> (Roles.Keys);
-            for (int i = 0; i < Roles.Count; i++) {
+            for (int i = 0; i < keys2.Count; i++) {
                 if (i >= keys2.Count) break;
                 int key = keys2[i];
                 if (!Roles.ContainsKey (key)) {
@@ -320,7 +320,7 @@ namespace Game {
         public void Update_texiao (float time) {
             if (Roles != null) {
                 var keys2 = new List<int> (Roles.Keys);
-                for (int i = 0; i < Roles.Count; i++) {
+                for (int i = 0; i < keys2.Count; i++) {
                     int key = keys2[i];
                     if (!Roles.ContainsKey (key)) {
                         continue;
@@ -332,7 +332,7 @@ namespace Game {
             }
             if (DeadRoles != null) {
                 var keys2 = new List<int> (DeadRoles.Keys);
-                for (int i = 0; i < DeadRoles.Count; i++) {
+                for (int i = 0; i < keys2.Count; i++) {
                     int key = keys2[i];
                     if (!DeadRoles.ContainsKey (key)) {
                         continue;
@@ -391,7 +391,7 @@ namespace Game {
             }
             var roles = new List<Role.BaseRole> ();
             var keys2 = new List<int> (Roles.Keys);
-            for (int i = 0; i < Roles.Count; i++) {
+            for (int i = 0; i < keys2.Count; i++) {
                 if (i >= keys2.Count) return;
                 int key = keys2[i];
                 if (!Roles.ContainsKey (key)) {

@@ -355,6 +355,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EnemiesKilledTogetherAreAllRemovedWhenTheirFadesEndInTheSameLongFrame()
+        {
+            StartRun();
+            EnterNode("elite_1");
+            var player = RoleMgr.GetMe().Player;
+            foreach (var enemy in RoleMgr.GetMe().Enemys.Values.ToList())
+            {
+                enemy.DealDamage(player, enemy.GetCurHp() + enemy.GetCurSheild() + 1);
+            }
+            var dead = RoleMgr.GetMe().DeadRoles;
+            Assert.Equal(2, dead.Count);
+            for (int i = 0; i < 10 && dead.Count == 2; i++)
+            {
+                RoleMgr.GetMe().Update_texiao(0.5f);
+            }
+            Assert.Empty(dead);
+        }
+
+        [Fact]
         public void ClickingASlotShowsThatRolesInformation()
         {
             StartRun();
