@@ -183,7 +183,8 @@ namespace Game
                 quality.Mana + quality.Mana_regeneration + quality.Speed + quality.Dodge + quality.Crit_rate + quality.Crit_damage + quality.Crit_rate2 + quality.Crit_damage2 + quality.Damage_res + quality.Physical_res + quality.Magic_res + quality.Life_steal; //总概率1
             for (int i = 0; i < length; i++)
             {
-                float value = UnityEngine.Random.Range(0, num);
+                // The roll includes num, which % num maps back to 0, so it always lands in a slice.
+                float value = UnityEngine.Random.Range(0, num) % num;
                 string str = "Att";
                 // The order of these checks must match the order of the sums in
                 // GetQualityRandomValue2, or the slices will not line up.
@@ -349,7 +350,7 @@ namespace Game
             for (int i = 0; i < length; i++)
             {
                 float begin = 0;
-                float value = UnityEngine.Random.Range(0, num);
+                float value = UnityEngine.Random.Range(0, num) % num;
                 foreach (KeyValuePair<string, float> str in skills)
                 {
                     if (IsRandom(value, begin, begin + str.Value))

@@ -35,8 +35,8 @@ namespace Game
             }
             // Absolute tick distance from a fixed reference day.
             long longtime = (long)Mathf.Abs((float)(time.Ticks - new DateTime(2020, 5, 17).Ticks));
-            DateTime dateTime = new DateTime(longtime);
-            int day = dateTime.Day;
+            TimeSpan dateTime = new TimeSpan(longtime);
+            int day = dateTime.Days;
         }
     }
 }
