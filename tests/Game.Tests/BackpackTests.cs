@@ -93,6 +93,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWornRingDraggedOntoTheOtherWornRingSwapsThem()
+        {
+            OpenPack(new[] { "w_4" });
+            Drag(Pack + "equipPack/weapon(Clone)", Pack + "curEquipPack/weapon bg5");
+            var ring1 = Bag.curEquips[3];
+            var ring2 = Bag.curEquips[4];
+            Drag(Pack + "curEquipPack/weapon bg4/weapon(Clone)", Pack + "curEquipPack/weapon bg5");
+            Assert.Same(ring2, Bag.curEquips[3]);
+            Assert.Same(ring1, Bag.curEquips[4]);
+            Assert.Empty(Bag.equips);
+        }
+
+        [Fact]
         public void UnequipToTheEquipmentAreaWhenTheBagHasRoomAndDiscardOnTheDropTarget()
         {
             OpenPack(Enumerable.Repeat("w_3", 16).ToArray());

@@ -486,9 +486,15 @@ namespace UI.Backpack
             else
             {
                 old = pack2[index];
+                // An item moved from another worn slot leaves the displaced one in that slot.
+                int from = pack2.IndexOf(weapon.equipProperty);
+                if (from > -1)
+                {
+                    pack2[from] = old;
+                }
                 pack2[index] = weapon.equipProperty;
             }
-            // The displaced item goes back to the bag only when the new one came from the bag.
+            // The displaced item goes back to the bag when the new one came from the bag.
             if (pack.Contains(weapon.equipProperty))
             {
                 pack.Remove(weapon.equipProperty);
