@@ -74,6 +74,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APickedPostCardIsDroppedWhenATagFilterShowsOtherCards()
+        {
+            OpenSetup();
+            Click(Choose + "/gift");
+            const string Panel = "Gift scene(Clone)/center/panel";
+            Click(Panel + "/gift7/jia");
+            var card = FileMgr.GameData.GameGiftData.cards[0];
+            Click(Panel + "/gift7/card1/setting");
+            Click("card xuanze(Clone)/center/cards/skill1");
+            Click("card xuanze(Clone)/center/types/Toggle3");
+            Assert.False(Find("card xuanze(Clone)/center/cards/skill1").transform.Find("Texiao").gameObject.activeSelf);
+            Click("card xuanze(Clone)/center/bg/choose");
+            Assert.Equal(card, FileMgr.GameData.GameGiftData.cards[0]);
+        }
+
+        [Fact]
         public void CardBookFiltersByTagAndLongPressShowsTheDetails()
         {
             OpenSetup();

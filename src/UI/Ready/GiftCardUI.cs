@@ -248,6 +248,11 @@ namespace UI.Ready
 
         public void UpdateCards()
         {
+            // The slots are about to show other cards, so a selection is dropped.
+            if (selectCard != null)
+            {
+                ChooseCard(selectCard);
+            }
             for (int i = 0; i < _cardsNum; i++)
             {
                 UpdateCard(i);
