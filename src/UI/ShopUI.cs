@@ -17,6 +17,9 @@ namespace UI
 
         private ShopData _data;
 
+        // Set after the first InitShop, so a restock rebuild adds no second listener to the buy,
+        // renew and leave buttons.
+        private bool _bound;
 
         // 初始化，事件监听
         // ret
@@ -68,7 +71,7 @@ namespace UI
                         InitMedic(goodsGameObject, data);
                 }
                 //刷新
-                else if ("renew".Equals(goodsGameObject.name))
+                else if ("renew".Equals(goodsGameObject.name) && !_bound)
                 {
                     Button x = goodsGameObject.GetComponent<Button>();
                     // The restock price is shown on the button before any click, taken from the
@@ -77,23 +80,22 @@ namespace UI
                     x.onClick.AddListener(delegate
                     {
                         // The check is strict: stamina equal to the price is refused, so at least
-                        // one point always has to remain. The click rebuilds the whole shop with
-                        // fresh rolls.
+                        // one point always has to remain. The click takes the price and rebuilds
+                        // the whole shop with fresh rolls.
                         if (FileMgr.GetTili()-data.Renew_cost>0) {
-                            // Each rebuild adds another listener to every buy, renew and leave
-                            // button it visits, so after a restock one click runs the handler once
-                            // per build.
+                            FileMgr.SetTili(FileMgr.GetTili() - data.Renew_cost);
                             InitShop(data);
                         } else {
                             print("体力不支，无法刷新商店");
                         }
                     });
                 }
-                else if ("leave".Equals(goodsGameObject.name))
+                else if ("leave".Equals(goodsGameObject.name) && !_bound)
                 {
                      goodsGameObject.GetComponent<Button>().onClick.AddListener(OnClose);
                 }
             }
+            _bound = true;
         }
        
         /// <summary>
@@ -156,6 +158,7 @@ namespace UI
                 if (!"sell".Equals(cardGameObject.name) && !"buy".Equals(cardGameObject.name))
                 {
                     AddShow(goodsGameObject, cardGameObject.name);
+                    AddHide(cardGameObject.transform.Find("skill/Texiao").gameObject);
                     // The card's skill name is kept in a Text on the item node itself; BuyCard
                     // reads it back from there to know what was bought.
                     if (cardGameObject.GetComponent<Text>() == null)
@@ -185,9 +188,9 @@ namespace UI
                     
                 
                 }
-                if ("buy".Equals(cardGameObject.name))
+                if ("buy".Equals(cardGameObject.name) && !_bound)
                 {
-                    // Only the buy handler is added on every rebuild, and buying goes by which
+                    // The buy handler is added on the first build only, and buying goes by which
                     // item is highlighted, not by the item's index.
                     cardGameObject.GetComponent<Button>().onClick.AddListener(delegate { BuyCard(); });
                 }
@@ -207,6 +210,7 @@ namespace UI
                 if (!"sell".Equals(weaponGameObject.name) && !"buy".Equals(weaponGameObject.name))
                 {
                     AddShow(goodsGameObject, weaponGameObject.name);
+                    AddHide(weaponGameObject.transform.Find("weapon/Texiao").gameObject);
                     if (weaponGameObject.GetComponent<Text>() == null)
                     {
                         weaponGameObject.AddComponent<Text>();
@@ -229,7 +233,7 @@ namespace UI
                         equipDataList.ToArray()[i].price.ToString();
                     i++;
                 }
-                if ("buy".Equals(weaponGameObject.name))
+                if ("buy".Equals(weaponGameObject.name) && !_bound)
                 {
                      weaponGameObject.GetComponent<Button>().onClick.AddListener(delegate { BuyWeapon(); });
                 }
@@ -247,6 +251,7 @@ namespace UI
                 GameObject medicGameObject=t.gameObject;
                 if (!"buy".Equals(medicGameObject.name))
                 {
+                    AddHide(medicGameObject.transform.Find("medic button/Texiao").gameObject);
                     GameObject child=medicGameObject.transform.Find("medic button/Image").gameObject;
                     child.GetComponent<Image>().sprite =Resources.Load("Image/" + medicDatas.ToArray()[i].pic, typeof(Sprite)) as Sprite;
                     if (child.GetComponent<Button>() == null)
@@ -267,8 +272,8 @@ namespace UI
 
         void BuyCard()
         {
-            // Every highlighted card is bought, and its node is hidden so it cannot be bought
-            // again until the next rebuild. No price is taken here.
+            // Every highlighted card is bought at its shown price, and its node is hidden so it
+            // cannot be bought again until the next rebuild.
             foreach (Transform t in GameObject.Find("shop(Clone)/center/card").GetComponentInChildren<Transform>())
             {
                 if(!"sell".Equals(t.gameObject.name) && !"buy".Equals(t.gameObject.name))
@@ -276,7 +281,11 @@ namespace UI
                     {
                         string cardName=t.GetComponent<Text>().text;
                         EquipMgr.GetEquipByName(cardName);
-                        FileMgr.AddCard(JsonDataMgr.GetSkillDataByName(cardName));
+                        if (FileMgr.AddCard(JsonDataMgr.GetSkillDataByName(cardName)))
+                        {
+                            float price = -JsonDataMgr.GetCardDataBySkillName(cardName).price;
+                            FileMgr.AddGold(ref price);
+                        }
                         AddHide(t.gameObject);
                     }
             }
@@ -289,7 +298,11 @@ namespace UI
                 if(!"sell".Equals(t.gameObject.name) && !"buy".Equals(t.gameObject.name))
                     if (t.Find("weapon/Texiao").gameObject.activeInHierarchy)
                     {
-                        FileMgr.AddEquip(EquipMgr.GetEquipByName(t.GetComponent<Text>().text));
+                        if (FileMgr.AddEquip(EquipMgr.GetEquipByName(t.GetComponent<Text>().text)))
+                        {
+                            float price = -JsonDataMgr.GetEquipDataByName(t.GetComponent<Text>().text).price;
+                            FileMgr.AddGold(ref price);
+                        }
                         AddHide(t.gameObject);
                     }
             }
