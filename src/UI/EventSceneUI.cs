@@ -286,12 +286,12 @@ namespace UI
             DealResult(data);
         }
         /// <summary>
-        /// The amount is floored first, so 2.9 becomes 2 and -1.5 becomes -2. The sign prefix then
-        /// comes from the floored value.
+        /// The amount is floored first, so 2.9 becomes 2 and -1.5 becomes -2, except for the
+        /// Hpper fraction. The sign prefix then comes from the floored value.
         /// </summary>
         private void OnReward(string type, float num, string tip,string str)
         {
-            num = Mathf.Floor(num);
+            num = "Hpper".Equals(type) ? num : Mathf.Floor(num);
             var tempStr = (num > 0 ? "+" + num : "" + num);
             switch (type)
             {
