@@ -102,8 +102,9 @@ namespace UI
             }
             transform.Find("Button").Find("cd").gameObject.SetActive(false);
             transform.Find("Button").Find("lock").gameObject.SetActive(false);
-            // The count label is only turned on, never off, so a reused widget keeps its old count
-            // once the count drops to 1.
+            // The count label is turned off first, so a reused widget shows no old count once the
+            // count drops to 1.
+            transform.Find("Button").Find("num").gameObject.SetActive(false);
             if (card.Count > 1)
             {
                 var group = transform.Find("Button").Find("num");

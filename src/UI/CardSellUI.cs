@@ -46,11 +46,11 @@ namespace UI
                     list.Add(card.cardData);
                 }
             }
-            // The selection is cleared before the confirm box, so cancelling still drops it and
-            // the player must reselect.
-            selectEquips.Clear();
+            // The selection is cleared only when the sale is confirmed, so cancelling keeps it
+            // with its highlights and total.
             SceneMgr.MessageBoxUi("是否出售选中的卡牌?", () =>
             {
+                selectEquips.Clear();
                 // Gold is added before the cards are removed and the grid rebuilt, then shop gold
                 // and the main scene are refreshed.
                 FileMgr.AddGold(ref gold);

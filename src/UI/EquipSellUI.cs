@@ -55,11 +55,11 @@ namespace UI
                     equipList.Add(equipUi.equipProperty);
                 }
             }
-            // The selection is cleared before the confirmation box appears, so cancelling still
-            // leaves nothing selected. equipList and gold are captured for the callback.
-            selectEquips.Clear();
+            // The selection is cleared only when the sale is confirmed, so cancelling keeps it
+            // with its highlights and price. equipList and gold are captured for the callback.
             Game.SceneMgr.MessageBoxUi("是否出售选中的卡牌装备?", delegate
             {
+                selectEquips.Clear();
                 // After a confirmed sale the cards are rebuilt, so SkillIndex values are assigned
                 // again from zero.
                 FileMgr.AddGold(ref gold);

@@ -232,8 +232,8 @@ namespace UI
 		}
 
 		/// <summary>
-		/// A refresh costs stamina, not gold. It re-rolls every panel and leaves the current
-		/// selection pointing at the old slot.
+		/// A refresh costs stamina, not gold. It re-rolls every panel and drops the current
+		/// selection.
 		/// </summary>
 		private void OnRefresh()
 		{
@@ -243,6 +243,10 @@ namespace UI
 				return;
 			}
 			FileMgr.SetTili(FileMgr.GetTili() - _data.Renew_cost);
+			if (selectCard != null)
+			{
+				ChooseCard(selectCard);
+			}
 			UpdateUi();
 		}
 

@@ -163,7 +163,7 @@ namespace UI
         /// </summary>
         public static string GetValueStr2(float v)
         {
-            double a = Math.Round(Math.Abs(v) * 100);
+            double a = Math.Round(Math.Abs(v) * 100, MidpointRounding.AwayFromZero);
             if (v > 0)
             {
                 return "+" + a + "%";

@@ -48,15 +48,15 @@ namespace UI.Backpack
                 Destroy(_point);
                 _point = null;
             }
-            // A release below 368 canvas units counts as a cancel. isDrag is then left set.
-            if (eventData.position.y < 368f * GameObject.Find("Canvas").transform.localScale.y)
-            {
-                return;
-            }
             Card1UI card = transform.GetComponent<Card1UI>();
             if (card != null)
             {
                 card.isDrag = false;
+            }
+            // A release below 368 canvas units counts as a cancel.
+            if (eventData.position.y < 368f * GameObject.Find("Canvas").transform.localScale.y)
+            {
+                return;
             }
             if (!GameMgr.GetMe().canEnter)
             {
