@@ -135,10 +135,10 @@ namespace UI
             int h = Random.Range(0, keys.Count);
             var key = keys[h];
             var skillData1 = dic[key];
-            // The name up to and including the last underscore is kept and the next level is added,
-            // for example "x_2" becomes "x_3".
+            // The name up to and including the last underscore is kept and a literal 1 is added,
+            // for example "x_2" becomes "x_1".
             var index = skillData1.Number.LastIndexOf("_", System.StringComparison.Ordinal);
-            var skillName = skillData1.Number.Substring(0, index + 1) + (skillData1.Level + 1);
+            var skillName = skillData1.Number.Substring(0, index + 1) + 1;
 
             var skillDataByName = JsonDataMgr.GetSkillDataByName(skillName);
             // If no data matches the new name, the stamina is spent but no card is given.

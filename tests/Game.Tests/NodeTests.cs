@@ -65,7 +65,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RestHealsGivesACardAtTheNextLevelAndLevelsUpEachDearer()
+        public void RestHealsCopiesACardAtLevelOneAndLevelsUpEachDearer()
         {
             StartAt("rest_1");
             var skills = FileMgr.GameData.BackpackData.curSkills;
@@ -81,7 +81,7 @@ namespace Game.Tests
             Assert.Equal(10 + RoleMgr.GetMe().Player.GetMaxHp() * 0.5f, hero.CurChangeValue.curHp, 3);
             Click(Reward + "Quality/Button");
             Click(Node + "choose2");
-            Assert.Equal(1, FileMgr.GameData.BackpackData.cards["z_1_3"].Count);
+            Assert.Equal(1, FileMgr.GameData.BackpackData.cards["z_1_1"].Count);
             Assert.Equal("(体力消耗:3)", Cost(2));
             Click(Reward + "Card/Button");
             Click(Node + "choose3");
