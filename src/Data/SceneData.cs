@@ -324,9 +324,9 @@ namespace Data
         public string Cost;
         public float Cost_num;
         public float Gailv;
-        public int Reward_num;
+        public float Reward_num;
         public int Reward_end;
-        public int Punish_num;
+        public float Punish_num;
         public int Punish_end;
         public string extra_cost;
         public string Des;

@@ -65,6 +65,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEventHealOfAThirdOfMaxHpHealsAThird()
+        {
+            StartAt("eventlist_1", "event_2");
+            var choose = JsonDataMgr.GetEventDataConfigByName("event_2").Choose2;
+            choose.Gailv = 1;
+            choose.Reward_num = 1 / 3f;
+            var hero = FileMgr.GameData.HeroData;
+            hero.CurChangeValue.curHp = 10;
+            Click(Node + "choose2");
+            Assert.Equal(10 + RoleMgr.GetMe().Player.GetMaxHp() / 3, hero.CurChangeValue.curHp, 3);
+        }
+
+        [Fact]
         public void RestHealsCopiesACardAtLevelOneAndLevelsUpEachDearer()
         {
             StartAt("rest_1");
