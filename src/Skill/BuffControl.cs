@@ -775,7 +775,7 @@ namespace Skill
                         else if (buff.IsType("bianshen"))
                             s += buff.BuffData.Float["2"];
                         else if (buff.IsType("yaozhu1") || buff.IsType("yaozhu2"))
-                            s = 0f;
+                            return 0f;
                         else if (buff.IsType("juedou1") || buff.IsType("juedou2"))
                             s += buff.GetValue();
                         else if (buff.IsType("hujia"))

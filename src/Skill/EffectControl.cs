@@ -501,7 +501,9 @@ namespace Skill
         }
         private void OnXixue(Role.BaseRole target, string str, float ex)
         {
-            this.GetDamage(target, str, ex);
+            float hurt = this.GetDamage(target, str, ex);
+            this.Role.DealDamage(target, hurt, false);
+            target.AddHpOnTip(hurt, null);
         }
         private void Onbianyang(Role.BaseRole target, Skill.Skills.BaseSkill skill, string type, Dictionary<string, string> str)
         {
@@ -574,7 +576,7 @@ namespace Skill
                 }
                 int r = UnityEngine.Random.Range(0, effects.Count);
                 Data.EffectData effect = effects[r];
-                OnZhaHan(target, effect.Float, effect.String, pos);
+                OnEffect(null, effect, target, pos, 0);
                 effects.Remove(effect);
             }
         }
@@ -727,12 +729,12 @@ namespace Skill
             this.Onbianshen(target, skill, effect.Type, effect.String);
         }
         /// <summary>
-        /// Summons the monster recorded by the last capture. The level passed is the target's level
-        /// plus level, and CreateCallRole adds the caster's level on top of that.
+        /// Summons the monster recorded by the last capture. level is passed as the offset, and
+        /// CreateCallRole adds the caster's level to it.
         /// </summary>
         private void Onshifang(Role.BaseRole target, int level, int pos)
         {
-            OnCallRole(target, 1, Data.FileMgr.GameData.CurGameRoundData.buzhuo, pos, target.Config.level + level);
+            OnCallRole(target, 1, Data.FileMgr.GameData.CurGameRoundData.buzhuo, pos, level);
         }
         private void Onbuzhuo(Role.BaseRole target)
         {

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Data;
+using Entity;
 using Game;
+using Newtonsoft.Json;
 using Role;
 using Skill.Skills;
 using UnityEngine;
@@ -33,6 +35,33 @@ namespace Game.Tests
         private static string Message()
         {
             return Find("message3 scene(Clone)/center/Text").GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        private static T Copy<T>(T row)
+        {
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(row));
+        }
+
+        /// <summary>
+        /// Adds to the loaded tables an effect row, and a skill row like z_1_1 that only runs its
+        /// effects.
+        /// </summary>
+        private static void NewEffect(string number, string type, float value, string damage = null)
+        {
+            var strings = damage == null ? new Dictionary<string, string>() : new Dictionary<string, string> {{"1", damage}};
+            JsonDataMgr.SkillConfig.effect_config.Add(new EffectData {Number = number, Type = type, Float = new Dictionary<string, float> {{"1", value}}, String = strings});
+        }
+
+        private static SkillData NewSkill(string number, string effect1, string effect2 = "none")
+        {
+            var row = Copy(JsonDataMgr.GetSkillDataByName("z_1_1"));
+            row.Number = number;
+            row.Xiaoguo1.Effect = effect1;
+            row.Xiaoguo1.Damage = "none";
+            row.Xiaoguo1.buff1 = "none";
+            row.Xiaoguo2.Effect = effect2;
+            JsonDataMgr.SkillConfig.skill_config.Add(row);
+            return row;
         }
 
         [Fact]
@@ -418,6 +447,122 @@ namespace Game.Tests
             Assert.True(cloud.OnSkill(slime));
             Assert.Equal(orcHp - (triple.SkillData.Xiaoguo1.Time + 1) * orcHit, orc.GetCurHp(), 3);
             Assert.Equal(slimeHp - slimeHit, slime.GetCurHp(), 3);
+        }
+
+        [Fact]
+        public void ARootHoldsTheRoleStillThoughASpeedBuffComesAfterIt()
+        {
+            StartRun();
+            EnterNode("common_1");
+            var player = RoleMgr.GetMe().Player;
+            foreach (var (number, type, value) in new[] {("b_root", "yaozhu1", 1f), ("b_fast", "speedup1", 0.5f)})
+            {
+                var row = Copy(JsonDataMgr.GetBuffDataByName("b_attup"));
+                row.Number = number;
+                row.Type = type;
+                row.Float["1"] = value;
+                JsonDataMgr.SkillConfig.buff_config.Add(row);
+            }
+            Assert.True(player.GetCurSpeed() > 0);
+            player.BuffControl.AddBuff("b_root", OnlyEnemy());
+            player.BuffControl.AddBuff("b_fast", player);
+            Assert.Equal(0, player.GetCurSpeed());
+        }
+
+        [Fact]
+        public void ALeaderSkillCastAgainWhileItRunsKeepsRunningAndClosesAfterItsTicks()
+        {
+            StartRun();
+            FileMgr.GameData.BackpackData.curSkills[5] = JsonDataMgr.GetSkillDataByName("z_7_1");
+            EnterNode("boss_1");
+            var player = RoleMgr.GetMe().Player;
+            var dragon = OnlyEnemy();
+            var leader = SkillOf(player, "z_7_1");
+            var x = leader.SkillData.Xiaoguo1;
+            dragon.Property.Dodge = 0;
+            player.SetCurMp(player.GetMaxMp());
+            leader.ResetTimer();
+            Assert.True(leader.OnSkill(dragon));
+            leader.ResetTimer();
+            Assert.True(leader.OnSkill(dragon));
+            Assert.True(leader.IsOpen);
+            Assert.Same(leader, player.SkillControl.CurLeaderSkill);
+            var hp = dragon.GetCurHp();
+            for (float t = 0; t < x.Time_first + x.Time_interval * x.Cishu; t += 0.25f)
+            {
+                leader.Update_1f(0.25f);
+            }
+            Assert.True(dragon.GetCurHp() < hp);
+            Assert.False(leader.IsOpen);
+            Assert.Null(player.SkillControl.CurLeaderSkill);
+            Assert.False(player.RoleUi.yindao.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ABloodDrainAndALifestealEffectHurtTheTargetAndHealTheCasterByTheHit()
+        {
+            StartRun();
+            NewEffect("e_drain", "chouxue", 0, "d_skill");
+            NewEffect("e_steal", "xixue", 0, "d_skill");
+            EnterNode("boss_1");
+            var player = RoleMgr.GetMe().Player;
+            var dragon = OnlyEnemy();
+            var strike = SkillOf(player, "z_1_1");
+            strike.SkillData.Xiaoguo1.Damage = "none";
+            strike.SkillData.Xiaoguo1.buff1 = "none";
+            player.Property.Crit_rate2 = -1;
+            dragon.Property.Dodge = 0;
+            float hit = dragon.GetDamage(player, Dmg("d_skill"), 1, 1, false);
+            foreach (var effect in new[] {"e_drain", "e_steal"})
+            {
+                strike.SkillData.Xiaoguo1.Effect = effect;
+                player.SetCurHp(player.GetMaxHp() - hit - 1);
+                player.SetCurMp(player.GetMaxMp());
+                float playerHp = player.GetCurHp(), dragonHp = dragon.GetCurHp();
+                strike.ResetTimer();
+                Assert.True(strike.OnSkill(dragon));
+                Assert.Equal(dragonHp - hit, dragon.GetCurHp(), 3);
+                Assert.Equal(playerHp + hit, player.GetCurHp(), 3);
+            }
+        }
+
+        [Fact]
+        public void ACaughtMonsterIsReleasedAtTheCastersLevelPlusTheOffsetAndAJiebeiRunsTheRelease()
+        {
+            StartRun();
+            NewEffect("e_catch", "buzhuo", 0);
+            NewEffect("e_free", "shifang", 1);
+            NewEffect("e_jiebei", "jiebei", 1);
+            var catchData = NewSkill("t_catch", "e_catch", "e_free");
+            catchData.Target.Special_target = "friend";
+            var jiebeiData = NewSkill("t_jiebei", "e_jiebei");
+            jiebeiData.Target.Target_type = "self";
+            var skills = FileMgr.GameData.BackpackData.curSkills;
+            skills[4] = catchData;
+            skills[5] = jiebeiData;
+            EnterNode("elite_1");
+            var mgr = RoleMgr.GetMe();
+            var player = mgr.Player;
+            var slime = mgr.GetRoleByPosAndCamp(6, Camp.enemy);
+            var net = SkillOf(player, "t_catch");
+            // the shipped pos_config is empty; the player's slot gets one neighbour, 6
+            SkillMgr.PosProperties[player.Pos] = new PosProperty {fanwei4 = {6}};
+            try
+            {
+                player.SkillControl.Skills.ForEach(s => s?.ResetTimer());
+                Assert.True(net.OnSkill(slime));
+                Assert.Equal(slime.Config.name, FileMgr.GameData.CurGameRoundData.buzhuo);
+                Assert.True(slime.IsDead);
+                net.ResetTimer();
+                Assert.True(net.OnSkill(null, 4, true));
+                Assert.Equal(player.Config.level + 1, mgr.GetRoleByPosAndCamp(4, Camp.hero).Config.level);
+                Assert.True(SkillOf(player, "t_jiebei").OnSkill());
+                Assert.Equal(slime.Config.name, mgr.GetRoleByPosAndCamp(6, Camp.hero)?.Config.name);
+            }
+            finally
+            {
+                SkillMgr.PosProperties.Remove(player.Pos);
+            }
         }
     }
 }

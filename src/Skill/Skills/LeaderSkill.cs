@@ -40,7 +40,7 @@ namespace Skill.Skills
 		//使用领导力技能
 		public override bool OnSkill(Role.BaseRole role = null, int pos = 0, bool isHeroPos = false)
 		{
-			// Only the active leader skill channels. Starting one closes the current one, so at
+			// Only the active leader skill channels. Starting another closes the current one, so at
 			// most one per SkillControl runs.
 			var flag = base.OnSkill(role, pos, isHeroPos);
 			if (flag)
@@ -49,7 +49,7 @@ namespace Skill.Skills
 				IntervalTime = SkillData.Xiaoguo1.Time_first;
 				IsOpen = true;
 				_count = 0;
-				if (SkillControl.CurLeaderSkill != null)
+				if (SkillControl.CurLeaderSkill != null && SkillControl.CurLeaderSkill != this)
 				{
 					SkillControl.CurLeaderSkill.CloseSkill();
 				}

@@ -343,7 +343,7 @@ namespace Skill.Specials
 		public void Updatesiwang()
 		{
 			var bili = SpecialData.Float["1"];
-			var roles = SpecialControl.Role.GetEnemys();
+			var roles = new Dictionary<int, Role.BaseRole>(SpecialControl.Role.GetEnemys());
 			foreach (var role in roles)
 			{
 				var r = role.Value;
