@@ -160,11 +160,10 @@ namespace Skill.Buffs
                 time *= BuffControl.Role.SkillControl.SpecialControl.GetDebuff1();
             }
 
-            // This check reads the old Time and is then overwritten by the next line, so the
-            // result is always the computed time, even if negative.
-            if (Time < 0)
+            // A negative computed time is stored as 0.
+            if (time < 0)
             {
-                Time = 0;
+                time = 0;
             }
 
             Time = time;

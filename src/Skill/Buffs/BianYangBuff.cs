@@ -18,6 +18,7 @@ namespace Skill.Buffs
         public override void Start()
         {
             // 切换UI
+            _sprite = BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite;
             var tex = Resources.Load("Image/" + BuffData.String["1"]) as Texture2D;
             if (tex == null)
             {
@@ -25,13 +26,13 @@ namespace Skill.Buffs
             }
 
             var sprite = Sprite.Create(tex, new(0, 0, tex.width, tex.height), new(0.5f, 0));
-            _sprite = BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite;
             BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite = sprite;
         }
 
         public override void End()
         {
-            // If Start found no texture, _sprite is still null and this sets the sprite to null.
+            // Start saved the sprite before the texture check, so a missing texture puts back the
+            // unchanged image.
             BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite = _sprite;
         }
 

@@ -33,6 +33,9 @@ namespace Skill.Buffs
             }
 
             // 切换UI
+            // The old sprite is kept so End can put it back; if the texture is missing nothing is
+            // swapped.
+            _sprite = BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite;
             var tex = Resources.Load("Image/" + BuffData.String["1"]) as Texture2D;
             if (tex == null)
             {
@@ -41,9 +44,6 @@ namespace Skill.Buffs
 
             // The pivot sits at bottom centre so the new image stands on the same ground point.
             var sprite = Sprite.Create(tex, new(0, 0, tex.width, tex.height), new(0.5f, 0));
-            // The old sprite is kept so End can put it back; if the texture is missing nothing is
-            // swapped.
-            _sprite = BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite;
             BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite = sprite;
         }
 
@@ -52,6 +52,7 @@ namespace Skill.Buffs
             //end special
             base.End();
             //do
+            BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite = _sprite;
             var target = BuffControl.Role;
             // Without the skill or the saved temporary skill, HP and skills are not restored.
             if (skill == null)
@@ -97,8 +98,6 @@ namespace Skill.Buffs
                 FightScene.GetMe().UpdateRoleDesHero();
                 FightScene.GetMe().UpdateRoleDesEnemy();
             }
-
-            BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite = _sprite;
         }
 
         private Sprite _sprite;
