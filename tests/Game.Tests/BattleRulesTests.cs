@@ -5,6 +5,7 @@ using Entity;
 using Game;
 using Newtonsoft.Json;
 using Role;
+using Role.States;
 using Skill.Skills;
 using UnityEngine;
 using Xunit;
@@ -563,6 +564,22 @@ namespace Game.Tests
             {
                 SkillMgr.PosProperties.Remove(player.Pos);
             }
+        }
+
+        [Fact]
+        public void AHitWithoutAColourOrScaleEffectEndsBackInIdle()
+        {
+            StartRun();
+            EnterNode("common_1");
+            var slime = OnlyEnemy();
+            // Scale 0 is the animator table's mark for no effect
+            JsonDataMgr.GetAnimatorDataByName("hit").Texiao.Scale = 0;
+            slime.StateControl.ChangeState(StateType.hit, new RoleStateData(StateType.hit, new List<StateData>(), "hit"));
+            for (int i = 0; i < 3; i++)
+            {
+                slime.StateControl.Update(Host.Dt);
+            }
+            Assert.Equal(StateType.idle, slime.StateControl.CurState.Type);
         }
     }
 }

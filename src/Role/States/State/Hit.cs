@@ -18,7 +18,7 @@ namespace Role.States.State
         /// The effect applied on entry; ExternalEvent and Complete divide the sprite colour and
         /// scale by these same factors to undo it, so it must not change between entry and restore.
         /// </summary>
-        private AnimatorDataTexiao Texiao;
+        private AnimatorDataTexiao Texiao = new AnimatorDataTexiao();
         private bool _isMove;
         /// <summary>
         /// Guards the restore so that whichever of ExternalEvent or Complete runs first undoes the
@@ -115,8 +115,8 @@ namespace Role.States.State
         /// </summary>
         public override bool ExternalEvent(StateType key)
         {
-            // This reads Texiao from the last entry that had an effect. It assumes InternalEvent
-            // has already set it.
+            // This reads Texiao from the last entry that had an effect; before any such entry it
+            // holds Scale 0, so nothing is undone.
             if (Texiao.Scale == 0)
             {
                 return true;
