@@ -293,7 +293,6 @@ namespace Game {
             // roles added during the loop wait until the next frame.
             var keys2 = new List<int> (Roles.Keys);
             for (int i = 0; i < keys2.Count; i++) {
-                if (i >= keys2.Count) break;
                 int key = keys2[i];
                 if (!Roles.ContainsKey (key)) {
                     continue;
@@ -392,7 +391,6 @@ namespace Game {
             var roles = new List<Role.BaseRole> ();
             var keys2 = new List<int> (Roles.Keys);
             for (int i = 0; i < keys2.Count; i++) {
-                if (i >= keys2.Count) return;
                 int key = keys2[i];
                 if (!Roles.ContainsKey (key)) {
                     continue;
