@@ -16,7 +16,6 @@ namespace Data
 
 		public static void SaveGame()
 		{
-			GameData GameData = FileMgr.GameData;
 			// 存储文件的路径
 			string path = Application.persistentDataPath + "/Save.json";
 			string json = JsonConvert.SerializeObject(GameData);
