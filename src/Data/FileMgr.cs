@@ -397,17 +397,17 @@ namespace Data
 					}
 					GameData.BackpackData.curSkills.Add(null);
 				}
-				List<string> list7 = new List<string>(JsonDataMgr.GetSkillRandomData2().skill.Keys);
-				SkillData skill7 = JsonDataMgr.GetSkillDataByName(list7[UnityEngine.Random.Range(0, list7.Count)]);
-				GameData.BackpackData.curSkills.Add(skill7);
+				List<string> giftNames = new List<string>(JsonDataMgr.GetSkillRandomData2().skill.Keys);
+				SkillData gift1 = JsonDataMgr.GetSkillDataByName(giftNames[UnityEngine.Random.Range(0, giftNames.Count)]);
+				GameData.BackpackData.curSkills.Add(gift1);
 				// The indexer throws if heroName was never added to Heroes, which NewGameData does
 				// only for heroes in hero_config.
 				if (GameData.PlayerData.Heroes[heroName] >= 1)
 				{
-					string skill8Name = list7[UnityEngine.Random.Range(0, list7.Count)];
-					int lastIndex = skill8Name.LastIndexOf("_", StringComparison.OrdinalIgnoreCase);
-					SkillData skill8 = JsonDataMgr.GetSkillDataByName(skill8Name.Substring(0, lastIndex + 1) + 2);
-					GameData.BackpackData.curSkills.Add(skill8);
+					string giftName = giftNames[UnityEngine.Random.Range(0, giftNames.Count)];
+					int lastIndex = giftName.LastIndexOf("_", StringComparison.OrdinalIgnoreCase);
+					SkillData gift2 = JsonDataMgr.GetSkillDataByName(giftName.Substring(0, lastIndex + 1) + 2);
+					GameData.BackpackData.curSkills.Add(gift2);
 				}
 			}
 			else
