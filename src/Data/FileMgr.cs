@@ -1029,14 +1029,14 @@ namespace Data
 					{
 						foreach (var current in item.skills)
 						{
-							SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-							if (skillData2 == null)
+							SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+							if (skillData == null)
 							{
 								Debug.Log("skill_config没有这个角色:" + current);
 							}
 							else
 							{
-								list.Add(skillData2);
+								list.Add(skillData);
 							}
 						}
 					}
@@ -1091,14 +1091,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1156,14 +1156,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1184,7 +1184,7 @@ namespace Data
 
 		public static int GetCardCountEx()
 		{
-			int probe = 0;
+			int count = 0;
 			List<SkillData> list = new List<SkillData>(GameData.BackpackData.curSkills);
 			foreach (var item in GameData.BackpackData.curEquips)
 			{
@@ -1192,14 +1192,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1211,17 +1211,17 @@ namespace Data
 					SpecialData data = JsonDataMgr.GetSpecialDataByName(item.Xiaoguo1.Special);
 					if (data != null && data.Type.Equals("tanlan"))
 					{
-						probe += (int)data.Float["1"];
+						count += (int)data.Float["1"];
 					}
 				}
 			}
-			return probe;
+			return count;
 		}
 
 		public static int GetSceneCountEx()
 		{
 			// Base of 3 visible event choices, raised by "qitu" specials.
-			int probe = 3;
+			int count = 3;
 			List<SkillData> list = new List<SkillData>(GameData.BackpackData.curSkills);
 			foreach (var item in GameData.BackpackData.curEquips)
 			{
@@ -1229,14 +1229,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1248,11 +1248,11 @@ namespace Data
 					SpecialData data = JsonDataMgr.GetSpecialDataByName(item.Xiaoguo1.Special);
 					if (data != null && data.Type.Equals("qitu"))
 					{
-						probe += (int)data.Float["1"];
+						count += (int)data.Float["1"];
 					}
 				}
 			}
-			return probe;
+			return count;
 		}
 
 		public static bool HasCardInBackpack(string name)
