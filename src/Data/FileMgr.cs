@@ -1070,9 +1070,9 @@ namespace Data
 			return (int)GameData.CurGameRoundData.Gold + "";
 		}
 
-		public static void SetMaxTili(int gold)
+		public static void SetMaxTili(int tili)
 		{
-			GameData.SceneData.MaxTili = gold;
+			GameData.SceneData.MaxTili = tili;
 			GameData.SceneData.Tili = GetMaxTili();
 		}
 
@@ -1121,23 +1121,23 @@ namespace Data
 		/// Negative values are ignored rather than clamped; values above the current maximum are
 		/// capped.
 		/// </summary>
-		public static void SetTili(int gold)
+		public static void SetTili(int tili)
 		{
-			if (gold < 0)
+			if (tili < 0)
 			{
 				return;
 			}
 			int maxTiLi = GetMaxTili();
-			if (gold > maxTiLi)
+			if (tili > maxTiLi)
 			{
-				gold = maxTiLi;
+				tili = maxTiLi;
 			}
-			GameData.SceneData.Tili = gold;
+			GameData.SceneData.Tili = tili;
 			if (Scene.MainScene.GetMe())
 			{
-				var dst = Scene.MainScene.GetMe().tili;
-				dst.text = gold + "";
-				dst.GetComponent<Animator>().speed = 1;
+				var tiliText = Scene.MainScene.GetMe().tili;
+				tiliText.text = tili + "";
+				tiliText.GetComponent<Animator>().speed = 1;
 			}
 		}
 
