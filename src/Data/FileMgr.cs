@@ -829,7 +829,7 @@ namespace Data
 			}
 		}
 
-		public static bool AddEquip(Entity.EquipProperty card)
+		public static bool AddEquip(Entity.EquipProperty equip)
 		{
 			var equips = GameData.BackpackData.equips;
 			if (equips.Count >= 16)
@@ -837,7 +837,7 @@ namespace Data
 				Game.SceneMgr.MessageBox3Ui("装备栏已满");
 				return false;
 			}
-			equips.Add(card);
+			equips.Add(equip);
 
 			return true;
 		}
@@ -846,23 +846,23 @@ namespace Data
 		/// Removes listed equipment by reference in order, consuming the input list. It stops at
 		/// the first item not in the backpack, with the same recursion cap as RemoveCard.
 		/// </summary>
-		public static void RemoveEquip(List<Entity.EquipProperty> cards, int count = 0)
+		public static void RemoveEquip(List<Entity.EquipProperty> list, int count = 0)
 		{
 			if (count++ > 50)
 			{
 				return;
 			}
-			if (cards.Count == 0)
+			if (list.Count == 0)
 			{
 				return;
 			}
 			var equips = GameData.BackpackData.equips;
-			Entity.EquipProperty eq = cards[0];
+			Entity.EquipProperty eq = list[0];
 			if (equips.Contains(eq))
 			{
 				equips.Remove(eq);
-				cards.RemoveAt(0);
-				RemoveEquip(cards, count);
+				list.RemoveAt(0);
+				RemoveEquip(list, count);
 			}
 		}
 
