@@ -675,20 +675,20 @@ namespace Data
 			}
 			List<int> keys = new List<int>(inputList.Keys);
 			List<int> selects = new List<int>();
-			int lastRandom = 0;
+			int tries = 0;
 			SceneData2 last = null;
 			while (sum > selectNumb)
 			{
-				lastRandom++;
+				tries++;
 				selects.Clear();
 				foreach (var key in keys)
 				{
-					List<SceneData2> gameData = inputList[key];
+					List<SceneData2> pool = inputList[key];
 					if (selectNumb < key)
 					{//事件池安排
 						continue;
 					}
-					if (gameData == null || gameData.Count == 0)
+					if (pool == null || pool.Count == 0)
 					{
 						continue;
 					}
@@ -720,14 +720,14 @@ namespace Data
 				if (tempGameList != null)
 				{
 					SceneData2 cur = tempGameList[random];
-					if (last != null && last.Roll.Equals(cur.Roll) && lastRandom < 20)
+					if (last != null && last.Roll.Equals(cur.Roll) && tries < 20)
 					{
 						continue;
 					}
 					scenes.Add(cur);
 					tempGameList.Remove(cur);
 					selectNumb++;
-					lastRandom = 0;
+					tries = 0;
 					last = cur;
 				}
 			}
