@@ -591,25 +591,25 @@ namespace Data
                 {
                     return;
                 }
-                List<string> monsterList = new List<string>();
+                List<string> eventList = new List<string>();
                 foreach (var numberKey in eventListData.Event)
                 {
                     if (!numberKey.Value.Equals("none"))
                     {
-                        monsterList.Add(numberKey.Value);
+                        eventList.Add(numberKey.Value);
                     }
                 }
                 // An empty list would make Random.Range return 0 and list[0] would throw inside
                 // GetEventName, so the method returns before the call. The fight branches have no
                 // such check.
-                if (monsterList.Count == 0)
+                if (eventList.Count == 0)
                 {
                     return;
                 }
 
                 // Whatever name comes back is also recorded in the round's eventNames, even if the
                 // lookup on the next line then fails and the constructor returns early.
-                targetName = GetEventName(monsterList, 0);
+                targetName = GetEventName(eventList, 0);
 
                 EventConfigData eventConfigData = JsonDataMgr.GetEventDataConfigByName(targetName);
                 if (eventConfigData == null)
@@ -728,17 +728,17 @@ namespace Data
                 // close is cleared before the lookup. Even so, a failed lookup returns before
                 // canClose is assigned, so canClose then stays at its default of 0.
                 close = 0;
-                NextData bossData = JsonDataMgr.GetNextDataByNumber(type);
-                if (bossData == null)
+                NextData nextData = JsonDataMgr.GetNextDataByNumber(type);
+                if (nextData == null)
                 {
                     return;
                 }
                 targetName = type;
-                tili = bossData.Tili_cost;
-                closeTip = bossData.Close_tip;
-                btnText = bossData.Button_text;
-                desc = bossData.Des;
-                icon = bossData.Pic;
+                tili = nextData.Tili_cost;
+                closeTip = nextData.Close_tip;
+                btnText = nextData.Button_text;
+                desc = nextData.Des;
+                icon = nextData.Pic;
             }
             else if (type.IndexOf("boss_", StringComparison.Ordinal) > -1)
             {
