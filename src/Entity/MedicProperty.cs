@@ -31,22 +31,22 @@ namespace Entity
         {
             // All three effect slots and their min and max keys must be present, or the dictionary
             // indexer throws.
-            AddMedic2(medic.Effect["Effect1"], medic.Num1["min"], medic.Num1["max"]);
-            AddMedic2(medic.Effect["Effect2"], medic.Num2["min"], medic.Num2["max"]);
-            AddMedic2(medic.Effect["Effect3"], medic.Num3["min"], medic.Num3["max"]);
+            AddEffect(medic.Effect["Effect1"], medic.Num1["min"], medic.Num1["max"]);
+            AddEffect(medic.Effect["Effect2"], medic.Num2["min"], medic.Num2["max"]);
+            AddEffect(medic.Effect["Effect3"], medic.Num3["min"], medic.Num3["max"]);
         }
 
-        private void AddMedic2(string type, float min, float max)
+        private void AddEffect(string type, float min, float max)
         {
             // The bounds are truncated to int and the int overload of Random.Range excludes max. A
             // range of 10 to 20 therefore yields 10 to 19, and min equal to max yields min.
             float num = Random.Range((int) min, (int) max);
             if (Game.RoleMgr.GetMe() != null)
             {
-                float t = Game.RoleMgr.GetMe().Player.GetLucky();
+                float luck = Game.RoleMgr.GetMe().Player.GetLucky();
                 // Luck scales the roll by one percent per point. A roll of 10 with luck 25 gives
                 // 12.5.
-                num = num * (1.0f + t * 0.01f);
+                num = num * (1.0f + luck * 0.01f);
             }
 
             // The roll still happens for a "none" slot but is discarded. Two slots with the same
