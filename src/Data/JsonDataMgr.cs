@@ -91,7 +91,7 @@ namespace Data
         public static AiData GetAiDataByName(string name)
         {
             // This table is matched on Number, not Name, even though the method takes a name.
-            var result = RoleConfig.ai_config.Where(enemy => enemy.Number.Equals(name)).FirstOrDefault();
+            var result = RoleConfig.ai_config.Where(ai => ai.Number.Equals(name)).FirstOrDefault();
             return result;
         }
 
@@ -99,7 +99,7 @@ namespace Data
         {
             // Returns null when no row has that level, so callers must handle levels beyond the
             // table.
-            var result = RoleConfig.lv_config.Where(enemy => enemy.level==(level) ).FirstOrDefault();
+            var result = RoleConfig.lv_config.Where(lv => lv.level==(level) ).FirstOrDefault();
             return result;
         }
 
@@ -273,11 +273,11 @@ namespace Data
         }
         public static SpecialData GetSpecialDataByName(string name)
         {
-            foreach (var buffdata in SkillConfig.special_config)
+            foreach (var specialdata in SkillConfig.special_config)
             {
-                if (buffdata.Number.Equals(name))
+                if (specialdata.Number.Equals(name))
                 {
-                    return buffdata;
+                    return specialdata;
                 }
             }
             return null;
@@ -383,11 +383,11 @@ namespace Data
         }
         public static AnimatorData GetAnimatorDataByName(string name)
         {
-            foreach (var skill in SkillConfig.animator_config)
+            foreach (var animator in SkillConfig.animator_config)
             {
-                if (skill.Number.Equals(name))
+                if (animator.Number.Equals(name))
                 {
-                    return skill;
+                    return animator;
                 }
             }
             return null;
@@ -395,11 +395,11 @@ namespace Data
         
         public static AnimatorEventData GetAnimatorEventDataByName(string name)
         {
-            foreach (var skill in SkillConfig.event_animator)
+            foreach (var animatorEvent in SkillConfig.event_animator)
             {
-                if (skill.Number.Equals(name))
+                if (animatorEvent.Number.Equals(name))
                 {
-                    return skill;
+                    return animatorEvent;
                 }
             }
             return null;
@@ -407,11 +407,11 @@ namespace Data
 
         public static TexiaoData GetTexiaoDataByName(string name)
         {
-            foreach (var skill in SkillConfig.texiao_config)
+            foreach (var texiao in SkillConfig.texiao_config)
             {
-                if (skill.Number.Equals(name))
+                if (texiao.Number.Equals(name))
                 {
-                    return skill;
+                    return texiao;
                 }
             }
             return null;
@@ -543,22 +543,22 @@ namespace Data
         }
         public static EventListData GetEventListDataConfigByName(string name)
         {
-            foreach (var enemyListdata in SceneConfig.eventlist_config)
+            foreach (var eventListdata in SceneConfig.eventlist_config)
             {
-                if (enemyListdata.Name.Equals(name))
+                if (eventListdata.Name.Equals(name))
                 {
-                    return enemyListdata;
+                    return eventListdata;
                 }
             }
             return null;
         }
         public static EventConfigData GetEventDataConfigByName(string name)
         {
-            foreach (var enemyListdata in SceneConfig.event_config)
+            foreach (var eventdata in SceneConfig.event_config)
             {
-                if (enemyListdata.Name.Equals(name))
+                if (eventdata.Name.Equals(name))
                 {
-                    return enemyListdata;
+                    return eventdata;
                 }
             }
             return null;
@@ -578,22 +578,22 @@ namespace Data
         
         public static CardRollData GetCardRollDataConfigByName(string name)
         {
-            foreach (var monsterGroupdata in SceneConfig.card_roll)
+            foreach (var cardRolldata in SceneConfig.card_roll)
             {
-                if (monsterGroupdata.Number.Equals(name))
+                if (cardRolldata.Number.Equals(name))
                 {
-                    return monsterGroupdata;
+                    return cardRolldata;
                 }
             }
             return null;
         }
         public static WeaponRollData GetWeaponRollDataConfigByName(string name)
         {
-            foreach (var monsterGroupdata in SceneConfig.weapon_roll)
+            foreach (var weaponRolldata in SceneConfig.weapon_roll)
             {
-                if (monsterGroupdata.Number.Equals(name))
+                if (weaponRolldata.Number.Equals(name))
                 {
-                    return monsterGroupdata;
+                    return weaponRolldata;
                 }
             }
             return null;
@@ -637,11 +637,11 @@ namespace Data
         
         public static RestData GetRestDataByName(string name)
         {
-            foreach (var traindata in SceneConfig.rest_config)
+            foreach (var restdata in SceneConfig.rest_config)
             {
-                if (traindata.Name.Equals(name))
+                if (restdata.Name.Equals(name))
                 {
-                    return traindata;
+                    return restdata;
                 }
             }
             return null;
@@ -649,11 +649,11 @@ namespace Data
         
         public static PrayData GetPrayDataByName(string name)
         {
-            foreach (var traindata in SceneConfig.Pray_config)
+            foreach (var praydata in SceneConfig.Pray_config)
             {
-                if (traindata.Name.Equals(name))
+                if (praydata.Name.Equals(name))
                 {
-                    return traindata;
+                    return praydata;
                 }
             }
             return null;
@@ -661,22 +661,22 @@ namespace Data
         
         public static PostData GetPostDataByName(string name)
         {
-            foreach (var traindata in SceneConfig.post_config)
+            foreach (var postdata in SceneConfig.post_config)
             {
-                if (traindata.Name.Equals(name))
+                if (postdata.Name.Equals(name))
                 {
-                    return traindata;
+                    return postdata;
                 }
             }
             return null;
         }
         public static GraveData GetGraveDataByName(string name)
         {
-            foreach (var traindata in SceneConfig.Grave_config)
+            foreach (var gravedata in SceneConfig.Grave_config)
             {
-                if (traindata.Name.Equals(name))
+                if (gravedata.Name.Equals(name))
                 {
-                    return traindata;
+                    return gravedata;
                 }
             }
             return null;
@@ -708,22 +708,22 @@ namespace Data
         
         public static RewardMedicData GetRewardMedicConfigByNumber(string number)
         {
-            foreach (var traindata in SceneConfig.reward_medic)
+            foreach (var rewardMedicdata in SceneConfig.reward_medic)
             {
-                if (traindata.Number.Equals(number))
+                if (rewardMedicdata.Number.Equals(number))
                 {
-                    return traindata;
+                    return rewardMedicdata;
                 }
             }
             return null;
         }
         public static MedicData GetMedicConfigByNumber(string number)
         {
-            foreach (var traindata in SceneConfig.medic_config)
+            foreach (var medicdata in SceneConfig.medic_config)
             {
-                if (traindata.Number.Equals(number))
+                if (medicdata.Number.Equals(number))
                 {
-                    return traindata;
+                    return medicdata;
                 }
             }
             return null;
@@ -731,11 +731,11 @@ namespace Data
         
         public static RewardGoldData GetRewardGoldDataByNumber(string number)
         {
-            foreach (var traindata in SceneConfig.reward_gold)
+            foreach (var rewardGolddata in SceneConfig.reward_gold)
             {
-                if (traindata.Number.Equals(number))
+                if (rewardGolddata.Number.Equals(number))
                 {
-                    return traindata;
+                    return rewardGolddata;
                 }
             }
             return null;
@@ -743,11 +743,11 @@ namespace Data
         
         public static NextData GetNextDataByNumber(string number)
         {
-            foreach (var traindata in SceneConfig.Next_config)
+            foreach (var nextdata in SceneConfig.Next_config)
             {
-                if (traindata.Name.Equals(number))
+                if (nextdata.Name.Equals(number))
                 {
-                    return traindata;
+                    return nextdata;
                 }
             }
             return null;
@@ -756,11 +756,11 @@ namespace Data
         
         public static WinData GetWinDataByNumber(string number)
         {
-            foreach (var traindata in SceneConfig.win_config)
+            foreach (var windata in SceneConfig.win_config)
             {
-                if (traindata.Name.Equals(number))
+                if (windata.Name.Equals(number))
                 {
-                    return traindata;
+                    return windata;
                 }
             }
             return null;
@@ -770,11 +770,11 @@ namespace Data
         {
             // Walks the dictionary entries one by one rather than indexing, so a missing key
             // returns null instead of throwing.
-            foreach (var traindata  in SceneConfig.music_config.music_config)
+            foreach (var musicdata  in SceneConfig.music_config.music_config)
             {
-                if (traindata.Key.Equals(number))
+                if (musicdata.Key.Equals(number))
                 {
-                    return traindata.Value;
+                    return musicdata.Value;
                 }
             }
             return null;
@@ -785,11 +785,11 @@ namespace Data
         /// </summary>
         public static CardPic GetCardPicData(int type)
         {
-            foreach (var traindata in SkillConfig.card_pic)
+            foreach (var cardPicdata in SkillConfig.card_pic)
             {
-                if (traindata.Rare==type)
+                if (cardPicdata.Rare==type)
                 {
-                    return traindata;
+                    return cardPicdata;
                 }
             }
             return null;
@@ -797,11 +797,11 @@ namespace Data
         
         public static ParticalData GetParticalData(string number)
         {
-            foreach (var traindata  in SkillConfig.partical_config)
+            foreach (var particaldata  in SkillConfig.partical_config)
             {
-                if (traindata.Number.Equals(number))
+                if (particaldata.Number.Equals(number))
                 {
-                    return traindata;
+                    return particaldata;
                 }
             }
             return null;
@@ -814,11 +814,11 @@ namespace Data
         /// </summary>
         public static ParticalData GetLineData(string number)
         {
-            foreach (var traindata in SkillConfig.line_config)
+            foreach (var linedata in SkillConfig.line_config)
             {
-                if (traindata.Number.Equals(number))
+                if (linedata.Number.Equals(number))
                 {
-                    return traindata;
+                    return linedata;
                 }
             }
             return null;
