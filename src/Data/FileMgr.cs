@@ -16,7 +16,6 @@ namespace Data
 
 		public static void SaveGame()
 		{
-			GameData GameData = FileMgr.GameData;
 			// 存储文件的路径
 			string path = Application.persistentDataPath + "/Save.json";
 			string json = JsonConvert.SerializeObject(GameData);
@@ -398,17 +397,17 @@ namespace Data
 					}
 					GameData.BackpackData.curSkills.Add(null);
 				}
-				List<string> list7 = new List<string>(JsonDataMgr.GetSkillRandomData2().skill.Keys);
-				SkillData skill7 = JsonDataMgr.GetSkillDataByName(list7[UnityEngine.Random.Range(0, list7.Count)]);
-				GameData.BackpackData.curSkills.Add(skill7);
+				List<string> giftNames = new List<string>(JsonDataMgr.GetSkillRandomData2().skill.Keys);
+				SkillData gift1 = JsonDataMgr.GetSkillDataByName(giftNames[UnityEngine.Random.Range(0, giftNames.Count)]);
+				GameData.BackpackData.curSkills.Add(gift1);
 				// The indexer throws if heroName was never added to Heroes, which NewGameData does
 				// only for heroes in hero_config.
 				if (GameData.PlayerData.Heroes[heroName] >= 1)
 				{
-					string skill8Name = list7[UnityEngine.Random.Range(0, list7.Count)];
-					int lastIndex = skill8Name.LastIndexOf("_", StringComparison.OrdinalIgnoreCase);
-					SkillData skill8 = JsonDataMgr.GetSkillDataByName(skill8Name.Substring(0, lastIndex + 1) + 2);
-					GameData.BackpackData.curSkills.Add(skill8);
+					string giftName = giftNames[UnityEngine.Random.Range(0, giftNames.Count)];
+					int lastIndex = giftName.LastIndexOf("_", StringComparison.OrdinalIgnoreCase);
+					SkillData gift2 = JsonDataMgr.GetSkillDataByName(giftName.Substring(0, lastIndex + 1) + 2);
+					GameData.BackpackData.curSkills.Add(gift2);
 				}
 			}
 			else
@@ -676,20 +675,20 @@ namespace Data
 			}
 			List<int> keys = new List<int>(inputList.Keys);
 			List<int> selects = new List<int>();
-			int lastRandom = 0;
+			int tries = 0;
 			SceneData2 last = null;
 			while (sum > selectNumb)
 			{
-				lastRandom++;
+				tries++;
 				selects.Clear();
 				foreach (var key in keys)
 				{
-					List<SceneData2> gameData = inputList[key];
+					List<SceneData2> pool = inputList[key];
 					if (selectNumb < key)
 					{//事件池安排
 						continue;
 					}
-					if (gameData == null || gameData.Count == 0)
+					if (pool == null || pool.Count == 0)
 					{
 						continue;
 					}
@@ -721,14 +720,14 @@ namespace Data
 				if (tempGameList != null)
 				{
 					SceneData2 cur = tempGameList[random];
-					if (last != null && last.Roll.Equals(cur.Roll) && lastRandom < 20)
+					if (last != null && last.Roll.Equals(cur.Roll) && tries < 20)
 					{
 						continue;
 					}
 					scenes.Add(cur);
 					tempGameList.Remove(cur);
 					selectNumb++;
-					lastRandom = 0;
+					tries = 0;
 					last = cur;
 				}
 			}
@@ -830,7 +829,7 @@ namespace Data
 			}
 		}
 
-		public static bool AddEquip(Entity.EquipProperty card)
+		public static bool AddEquip(Entity.EquipProperty equip)
 		{
 			var equips = GameData.BackpackData.equips;
 			if (equips.Count >= 16)
@@ -838,7 +837,7 @@ namespace Data
 				Game.SceneMgr.MessageBox3Ui("装备栏已满");
 				return false;
 			}
-			equips.Add(card);
+			equips.Add(equip);
 
 			return true;
 		}
@@ -847,23 +846,23 @@ namespace Data
 		/// Removes listed equipment by reference in order, consuming the input list. It stops at
 		/// the first item not in the backpack, with the same recursion cap as RemoveCard.
 		/// </summary>
-		public static void RemoveEquip(List<Entity.EquipProperty> cards, int count = 0)
+		public static void RemoveEquip(List<Entity.EquipProperty> list, int count = 0)
 		{
 			if (count++ > 50)
 			{
 				return;
 			}
-			if (cards.Count == 0)
+			if (list.Count == 0)
 			{
 				return;
 			}
 			var equips = GameData.BackpackData.equips;
-			Entity.EquipProperty eq = cards[0];
+			Entity.EquipProperty eq = list[0];
 			if (equips.Contains(eq))
 			{
 				equips.Remove(eq);
-				cards.RemoveAt(0);
-				RemoveEquip(cards, count);
+				list.RemoveAt(0);
+				RemoveEquip(list, count);
 			}
 		}
 
@@ -1030,14 +1029,14 @@ namespace Data
 					{
 						foreach (var current in item.skills)
 						{
-							SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-							if (skillData2 == null)
+							SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+							if (skillData == null)
 							{
 								Debug.Log("skill_config没有这个角色:" + current);
 							}
 							else
 							{
-								list.Add(skillData2);
+								list.Add(skillData);
 							}
 						}
 					}
@@ -1071,9 +1070,9 @@ namespace Data
 			return (int)GameData.CurGameRoundData.Gold + "";
 		}
 
-		public static void SetMaxTili(int gold)
+		public static void SetMaxTili(int tili)
 		{
-			GameData.SceneData.MaxTili = gold;
+			GameData.SceneData.MaxTili = tili;
 			GameData.SceneData.Tili = GetMaxTili();
 		}
 
@@ -1092,14 +1091,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1122,23 +1121,23 @@ namespace Data
 		/// Negative values are ignored rather than clamped; values above the current maximum are
 		/// capped.
 		/// </summary>
-		public static void SetTili(int gold)
+		public static void SetTili(int tili)
 		{
-			if (gold < 0)
+			if (tili < 0)
 			{
 				return;
 			}
 			int maxTiLi = GetMaxTili();
-			if (gold > maxTiLi)
+			if (tili > maxTiLi)
 			{
-				gold = maxTiLi;
+				tili = maxTiLi;
 			}
-			GameData.SceneData.Tili = gold;
+			GameData.SceneData.Tili = tili;
 			if (Scene.MainScene.GetMe())
 			{
-				var dst = Scene.MainScene.GetMe().tili;
-				dst.text = gold + "";
-				dst.GetComponent<Animator>().speed = 1;
+				var tiliText = Scene.MainScene.GetMe().tili;
+				tiliText.text = tili + "";
+				tiliText.GetComponent<Animator>().speed = 1;
 			}
 		}
 
@@ -1157,14 +1156,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1185,7 +1184,7 @@ namespace Data
 
 		public static int GetCardCountEx()
 		{
-			int probe = 0;
+			int count = 0;
 			List<SkillData> list = new List<SkillData>(GameData.BackpackData.curSkills);
 			foreach (var item in GameData.BackpackData.curEquips)
 			{
@@ -1193,14 +1192,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1212,17 +1211,17 @@ namespace Data
 					SpecialData data = JsonDataMgr.GetSpecialDataByName(item.Xiaoguo1.Special);
 					if (data != null && data.Type.Equals("tanlan"))
 					{
-						probe += (int)data.Float["1"];
+						count += (int)data.Float["1"];
 					}
 				}
 			}
-			return probe;
+			return count;
 		}
 
 		public static int GetSceneCountEx()
 		{
 			// Base of 3 visible event choices, raised by "qitu" specials.
-			int probe = 3;
+			int count = 3;
 			List<SkillData> list = new List<SkillData>(GameData.BackpackData.curSkills);
 			foreach (var item in GameData.BackpackData.curEquips)
 			{
@@ -1230,14 +1229,14 @@ namespace Data
 				{
 					foreach (var current in item.skills)
 					{
-						SkillData skillData2 = JsonDataMgr.GetSkillDataByName(current);
-						if (skillData2 == null)
+						SkillData skillData = JsonDataMgr.GetSkillDataByName(current);
+						if (skillData == null)
 						{
 							Debug.Log("skill_config没有这个角色:" + current);
 						}
 						else
 						{
-							list.Add(skillData2);
+							list.Add(skillData);
 						}
 					}
 				}
@@ -1249,11 +1248,11 @@ namespace Data
 					SpecialData data = JsonDataMgr.GetSpecialDataByName(item.Xiaoguo1.Special);
 					if (data != null && data.Type.Equals("qitu"))
 					{
-						probe += (int)data.Float["1"];
+						count += (int)data.Float["1"];
 					}
 				}
 			}
-			return probe;
+			return count;
 		}
 
 		public static bool HasCardInBackpack(string name)
