@@ -46,13 +46,13 @@ namespace Game {
                 }
                 Roles[keys[i]].Shutdown ();
             }
-            List<int> keys2 = new List<int> (DeadRoles.Keys);
-            for (int i = 0; i < keys2.Count; i++) {
-                if (i >= keys2.Count) continue;
-                if (!DeadRoles.ContainsKey (keys2[i])) {
+            List<int> deadKeys = new List<int> (DeadRoles.Keys);
+            for (int i = 0; i < deadKeys.Count; i++) {
+                if (i >= deadKeys.Count) continue;
+                if (!DeadRoles.ContainsKey (deadKeys[i])) {
                     continue;
                 }
-                DeadRoles[keys2[i]].Shutdown ();
+                DeadRoles[deadKeys[i]].Shutdown ();
             }
             DeadRoles.Clear ();
             Roles.Clear ();
@@ -193,7 +193,7 @@ namespace Game {
             Role.BaseRole role;
             Transform group;
             GameObject Parent;
-            var flag = 0;
+            var direct = 0;
             if (camp == Role.Camp.enemy) {
                 // Only enemies that are not summoned get the difficulty skill, so summoned units
                 // don't carry it again.
@@ -204,14 +204,14 @@ namespace Game {
                 role = new Role.Enemy (data, curEquips) { RoleIndex = RoleIndex++, Pos = pos, Camp = Role.Camp.enemy };
                 group = GameObject.Find ("Battle ").transform.Find ("Enemy group").transform;
                 Parent = group.Find (pos.ToString ()).gameObject;
-                flag = -1;
+                direct = -1;
 
                 Enemys.Add (role.RoleIndex, role); //保存到怪物列表
             } else {
                 role = new Role.Hero (data, curEquips) { RoleIndex = RoleIndex++, Pos = pos, Camp = Role.Camp.hero };
                 group = GameObject.Find ("Battle ").transform.Find ("Hero group").transform;
                 Parent = group.Find (pos.ToString ()).gameObject;
-                flag = 1;
+                direct = 1;
 
                 Heroes.Add (role.RoleIndex, role); //保存到角色列表
             }
@@ -224,7 +224,7 @@ namespace Game {
                 if (go != null) {
                     role.RoleUi = go.GetComponent<Role.RoleUI> ();
                     go.transform.localPosition = Vector3.zero;
-                    role.RoleUi.Init (flag, role);
+                    role.RoleUi.Init (direct, role);
                     role.StateControl = new Role.States.StateControl (role);
                 }
             }
@@ -291,9 +291,9 @@ namespace Game {
 
             // This walks a snapshot of the keys. Roles removed during the loop are skipped, and
             // roles added during the loop wait until the next frame.
-            var keys2 = new List<int> (Roles.Keys);
-            for (int i = 0; i < keys2.Count; i++) {
-                int key = keys2[i];
+            var keys = new List<int> (Roles.Keys);
+            for (int i = 0; i < keys.Count; i++) {
+                int key = keys[i];
                 if (!Roles.ContainsKey (key)) {
                     continue;
                 }
@@ -318,9 +318,9 @@ namespace Game {
         /// </summary>
         public void Update_texiao (float time) {
             if (Roles != null) {
-                var keys2 = new List<int> (Roles.Keys);
-                for (int i = 0; i < keys2.Count; i++) {
-                    int key = keys2[i];
+                var keys = new List<int> (Roles.Keys);
+                for (int i = 0; i < keys.Count; i++) {
+                    int key = keys[i];
                     if (!Roles.ContainsKey (key)) {
                         continue;
                     }
@@ -330,9 +330,9 @@ namespace Game {
                 }
             }
             if (DeadRoles != null) {
-                var keys2 = new List<int> (DeadRoles.Keys);
-                for (int i = 0; i < keys2.Count; i++) {
-                    int key = keys2[i];
+                var keys = new List<int> (DeadRoles.Keys);
+                for (int i = 0; i < keys.Count; i++) {
+                    int key = keys[i];
                     if (!DeadRoles.ContainsKey (key)) {
                         continue;
                     }
@@ -345,9 +345,9 @@ namespace Game {
         }
         public void Update_1 () {
             if (Roles != null) {
-                var keys2 = new List<int> (Roles.Keys);
-                for (int i = 0; i < keys2.Count; i++) {
-                    int key = keys2[i];
+                var keys = new List<int> (Roles.Keys);
+                for (int i = 0; i < keys.Count; i++) {
+                    int key = keys[i];
                     if (!Roles.ContainsKey (key)) {
                         continue;
                     }
@@ -362,9 +362,9 @@ namespace Game {
         /// </summary>
         public void UpdateSiwang () {
             if (DeadRoles != null) {
-                var keys2 = new List<int> (DeadRoles.Keys);
+                var keys = new List<int> (DeadRoles.Keys);
                 for (int i = 0; i < DeadRoles.Count; i++) {
-                    int key = keys2[i];
+                    int key = keys[i];
                     if (!DeadRoles.ContainsKey (key)) {
                         continue;
                     }
@@ -389,9 +389,9 @@ namespace Game {
                 return;
             }
             var roles = new List<Role.BaseRole> ();
-            var keys2 = new List<int> (Roles.Keys);
-            for (int i = 0; i < keys2.Count; i++) {
-                int key = keys2[i];
+            var keys = new List<int> (Roles.Keys);
+            for (int i = 0; i < keys.Count; i++) {
+                int key = keys[i];
                 if (!Roles.ContainsKey (key)) {
                     continue;
                 }
@@ -411,25 +411,25 @@ namespace Game {
                 allhp += role.GetCurHp ();
             }
             var pinjun = allhp / roles.Count;
-            var list2 = new List<Role.BaseRole> ();
-            var list = new List<Role.BaseRole> ();
+            var below = new List<Role.BaseRole> ();
+            var above = new List<Role.BaseRole> ();
             foreach (var role in roles) {
                 if (role.GetCurHp () > pinjun) {
-                    list.Add (role);
+                    above.Add (role);
                 } else {
-                    list2.Add (role);
+                    below.Add (role);
                 }
             }
             allhp = 0;
-            foreach (var role in list) {
+            foreach (var role in above) {
                 var change = role.BuffControl.LifeChain (role.GetCurHp () - pinjun);
                 if (change > 0) {
                     role.DealDamage (role, change);
                 }
                 allhp += change;
             }
-            pinjun = allhp / list2.Count;
-            foreach (var role in list2) {
+            pinjun = allhp / below.Count;
+            foreach (var role in below) {
                 var change = role.BuffControl.LifeChain2 (pinjun);
                 if (change > 0) {
                     role.AddHpOnTip (change, null);
@@ -447,27 +447,27 @@ namespace Game {
             // The level is raised to at least config.Level and then to at least MIn_level.
             int this_level = level < config.Level ? config.Level : level;
             //生产怪物
-            var equip = new RoleProperty (); //怪物对象
-            GetNewRoleData (equip, config); //获取属性
+            var property = new RoleProperty (); //怪物对象
+            GetNewRoleData (property, config); //获取属性
 
-            equip.level = this_level < config.MIn_level ? config.MIn_level : this_level;
+            property.level = this_level < config.MIn_level ? config.MIn_level : this_level;
             // Rewards grow linearly with level. For example, Price_win 10, Price_add 2 and level 5
             // give a price of 20.
-            equip.price = config.Price_win + config.Price_add * equip.level; //赢得价格
-            equip.exp = config.Exp + config.Exp_add * equip.level; //赢得经验
-            equip.type = config.Type;
+            property.price = config.Price_win + config.Price_add * property.level; //赢得价格
+            property.exp = config.Exp + config.Exp_add * property.level; //赢得经验
+            property.type = config.Type;
 
-            var data2 = JsonDataMgr.GetAiDataByName (config.Ai_type);
+            var aiData = JsonDataMgr.GetAiDataByName (config.Ai_type);
             // Without AI data the property is still returned, with stats and rewards but no AI
             // layers or skills.
-            if (data2 == null) {
+            if (aiData == null) {
                 Debug.LogError ("没有这个config.Ai_type:" + config.Ai_type);
-                return equip;
+                return property;
             }
 
             // Each ceng is an AI layer that holds HP and MP percentage bounds, a skill count limit
             // and skill weights.
-            foreach (var ai in data2.ceng) {
+            foreach (var ai in aiData.ceng) {
                 var ceng = new RoleAiData ();
                 ceng.hpPerMin = ai.Hp_perMin;
                 ceng.mpPerMin = ai.Mana_perMin;
@@ -477,41 +477,41 @@ namespace Game {
                 foreach (var skill in ai.Skill_gailv) {
                     ceng.skills.Add (skill.Key, skill.Value);
                 }
-                equip.ai.Add (ceng);
+                property.ai.Add (ceng);
             }
             //怪物攻击方式
-            foreach (var nandu in config.Skill) {
-                equip.skills.Add (nandu.Value);
+            foreach (var skill in config.Skill) {
+                property.skills.Add (skill.Value);
             }
 
-            return equip;
+            return property;
         }
 
         /// <summary>
         /// 获得怪物基础数据
         /// </summary>
-        /// <param name="equip"></param>
+        /// <param name="property"></param>
         /// <param name="data"></param>
-        public static void GetNewRoleData (RoleProperty equip, RoleData data) {
-            equip.name = data.Name;
-            equip.des = data.Desname;
-            equip.Pic = data.Pic;
-            equip.Pic1 = data.Pic1;
-            equip.scale = data.Scale;
+        public static void GetNewRoleData (RoleProperty property, RoleData data) {
+            property.name = data.Name;
+            property.des = data.Desname;
+            property.Pic = data.Pic;
+            property.Pic1 = data.Pic1;
+            property.scale = data.Scale;
 
             //攻防等基础属性
             foreach (var pro in data.Quality) {
-                equip.propertys.Add (pro.Key, pro.Value);
+                property.propertys.Add (pro.Key, pro.Value);
             }
 
             // Without attack-skill data, mode stays unset, but the base properties are already
             // copied.
-            var data2 = JsonDataMgr.GetAttSkillDataByName (data.att_type);
-            if (data2 == null) {
+            var attSkill = JsonDataMgr.GetAttSkillDataByName (data.att_type);
+            if (attSkill == null) {
                 Debug.LogError ("没有这个data.att_skill:" + data.att_type);
                 return;
             }
-            equip.mode = data2;
+            property.mode = attSkill;
         }
 
         /// <summary>
