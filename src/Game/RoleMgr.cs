@@ -97,7 +97,7 @@ namespace Game {
             GameObject mod_go = Resources.Load ("Profabs/Role") as GameObject;
 
             if (mod_go != null) {
-                var go = UnityEngine.Object.Instantiate (mod_go, Parent.transform, true) as UnityEngine.GameObject;
+                var go = UnityEngine.Object.Instantiate (mod_go, Parent.transform, true);
                 if (go != null) {
                     role.RoleUi = go.GetComponent<Role.RoleUI> ();
                     go.transform.localPosition = Vector3.zero;
@@ -220,7 +220,7 @@ namespace Game {
             GameObject mod_go = Resources.Load ("Profabs/Role") as GameObject;
 
             if (mod_go != null) {
-                var go = UnityEngine.Object.Instantiate (mod_go, Parent.transform, true) as UnityEngine.GameObject;
+                var go = UnityEngine.Object.Instantiate (mod_go, Parent.transform, true);
                 if (go != null) {
                     role.RoleUi = go.GetComponent<Role.RoleUI> ();
                     go.transform.localPosition = Vector3.zero;
