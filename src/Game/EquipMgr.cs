@@ -99,8 +99,8 @@ namespace Game
                 return equip;
             }
             // Draws randomData.Num weighted stat names. The same name can come up more than once.
-            string[] equip2 = GetQualityRandom(randomData.Num, randomData.Quality);
-            foreach (string str in equip2)
+            string[] bonusStats = GetQualityRandom(randomData.Num, randomData.Quality);
+            foreach (string str in bonusStats)
             {
                 // The bonus roll uses the second set of tables (Quality2, Quality_up2,
                 // Quality_per2). A name not listed here keeps value 0.
@@ -152,9 +152,9 @@ namespace Game
                 return equip;
             }
             // Keys may repeat, so the same weapon skill group can be drawn several times.
-            List<string> equip3 = GetSkillRandom(randomSkillData.Num, randomSkillData.skill);
+            List<string> skillGroups = GetSkillRandom(randomSkillData.Num, randomSkillData.skill);
 
-            foreach (string str in equip3)
+            foreach (string str in skillGroups)
             {
                 // Each drawn key must be a numeric string, because Convert.ToInt32 throws on
                 // anything else. One weapon skill is then picked uniformly from the skills whose
@@ -163,8 +163,7 @@ namespace Game
                 if (tmp.Count == 0) continue;
                 int r = UnityEngine.Random.Range(0, tmp.Count);
                 if (tmp[r] == null) continue;
-                Data.SkillData skill = tmp[r];
-                equip.skills.Add(skill.Number);
+                equip.skills.Add(tmp[r].Number);
             }
             // Stores the effective level (offset plus hero level), not the table's Level.
             equip.level = level;
@@ -177,7 +176,7 @@ namespace Game
         /// </summary>
         public static string[] GetQualityRandom(int length, Data.EquipQuality quality)  //随机出一二级属性类型
         {
-            string[] equip = new string[length];
+            string[] names = new string[length];
             // Total weight. A stat with weight 0 gets an empty slice and is never picked.
             float num = quality.Att + quality.Health + quality.Shield + quality.Armor + quality.Strength + quality.Agility + quality.Intellect + quality.Lucky + quality.Health_regeneration +
                 quality.Mana + quality.Mana_regeneration + quality.Speed + quality.Dodge + quality.Crit_rate + quality.Crit_damage + quality.Crit_rate2 + quality.Crit_damage2 + quality.Damage_res + quality.Physical_res + quality.Magic_res + quality.Life_steal; //总概率1
@@ -190,151 +189,151 @@ namespace Game
                 // GetQualityRandomValue2, or the slices will not line up.
                 if (IsRandom(value, 0, GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 string str2 = "Att";
                 str = "Health";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Health";
                 str = "Shield";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Shield";
                 str = "Armor";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Armor";
                 str = "Strength";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Strength";
                 str = "Agility";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Agility";
                 str = "Intellect";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Intellect";
                 str = "Lucky";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Lucky";
                 str = "Health_regeneration";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Health_regeneration";
                 str = "Mana";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Mana";
                 str = "Mana_regeneration";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Mana_regeneration";
                 str = "Speed";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Speed";
                 str = "Dodge";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Dodge";
                 str = "Crit_rate";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Crit_rate";
                 str = "Crit_damage";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Crit_damage";
                 str = "Crit_rate2";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Crit_rate2";
                 str = "Crit_damage2";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Crit_damage2";
                 str = "Damage_res";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Damage_res";
                 str = "Physical_res";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Physical_res";
                 str = "Magic_res";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
                 str2 = "Magic_res";
                 str = "Life_steal";
                 if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
                 {
-                    equip[i] = str;
+                    names[i] = str;
                     continue;
                 }
             }
-            return equip;
+            return names;
         }
         /// <summary>
         /// Each of the length draws walks the dictionary, adding up the weights, and adds the key
@@ -343,22 +342,22 @@ namespace Game
         /// </summary>
         public static List<string> GetSkillRandom(int length, Dictionary<string, float> skills)   //随机出装备上的技能
         {
-            List<string> equip = new List<string>();
+            List<string> keys = new List<string>();
             float num = 0;
-            foreach (KeyValuePair<string, float> str in skills)
-                num += str.Value;
+            foreach (KeyValuePair<string, float> pair in skills)
+                num += pair.Value;
             for (int i = 0; i < length; i++)
             {
                 float begin = 0;
                 float value = UnityEngine.Random.Range(0, num) % num;
-                foreach (KeyValuePair<string, float> str in skills)
+                foreach (KeyValuePair<string, float> pair in skills)
                 {
-                    if (IsRandom(value, begin, begin + str.Value))
-                        equip.Add(str.Key);
-                    begin += str.Value;
+                    if (IsRandom(value, begin, begin + pair.Value))
+                        keys.Add(pair.Key);
+                    begin += pair.Value;
                 }
             }
-            return equip;
+            return keys;
         }
         /// <summary>
         /// Half-open interval: min is inside, max is outside. This keeps neighbouring slices from
