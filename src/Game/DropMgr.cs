@@ -24,9 +24,7 @@ namespace Game
         public static List<SkillData> GetUnlockCardList()
         {
             // Draws 3 cards from the "cr16" roll table among cards not yet unlocked.
-            var str = "cr16";
-            var i = 3;
-            return GetUnlockCardList(str, i);
+            return GetUnlockCardList("cr16", 3);
         }
 
         /// <summary>
@@ -135,9 +133,9 @@ namespace Game
 
                     var skillExist = false;
 
-                    foreach (var skillData2 in list)
+                    foreach (var picked in list)
                     {
-                        if (skillData2.Number.Equals(skillData.Number))
+                        if (picked.Number.Equals(skillData.Number))
                         {
                             skillExist = true;
                             break;
@@ -193,12 +191,12 @@ namespace Game
                         continue;
                     }
 
-                    if (IsSameCardTag(d))
+                    if (HasExcludedTag(d))
                     {
                         continue;
                     }
 
-                    if (!IsSameCardTag2(d, cardRollData))
+                    if (!HasRollTag(d, cardRollData))
                     {
                         continue;
                     }
@@ -215,10 +213,9 @@ namespace Game
         /// is the gift8 count. It indexes gifts["gift8"] directly, so the key must exist, and
         /// nocardtype must hold at least N entries.
         /// </summary>
-        private static bool IsSameCardTag(CardData d)
+        private static bool HasExcludedTag(CardData d)
         {
-            var giftMatch = "gift8";
-            var num = FileMgr.GameData.GameGiftData.gifts[giftMatch];
+            var num = FileMgr.GameData.GameGiftData.gifts["gift8"];
             if (num > 0)
             {
                 var list = FileMgr.GameData.GameGiftData.nocardtype;
@@ -247,7 +244,7 @@ namespace Game
         /// <summary>
         /// True when the card has at least one active tag that is also active in the roll table.
         /// </summary>
-        private static bool IsSameCardTag2(CardData d, CardRollData cardRollData)
+        private static bool HasRollTag(CardData d, CardRollData cardRollData)
         {
             foreach (var keyValuePair in cardRollData.Tag)
             {
@@ -287,33 +284,33 @@ namespace Game
 
             // Works on a copy so the weighted pool does not change the shared map.
             var list = new List<CardData>();
-            foreach (var skillData in cardMap[rare])
+            foreach (var card in cardMap[rare])
             {
-                list.Add(skillData);
+                list.Add(card);
             }
 
             var haoyun = FileMgr.Gethaoyun();
             if (haoyun > 0)
             {
-                var list2 = new List<CardData>();
+                var pool = new List<CardData>();
 
-                foreach (var skillData in list)
+                foreach (var card in list)
                 {
-                    if (FileMgr.HasCardInBackpack(skillData.Skill))
+                    if (FileMgr.HasCardInBackpack(card.Skill))
                     {
                         for (var i = 0; i < haoyun; i++)
                         {
-                            list2.Add(skillData);
+                            pool.Add(card);
                         }
                     }
                     else
                     {
-                        list2.Add(skillData);
+                        pool.Add(card);
                     }
                 }
 
-                var index = Random.Range(0, list2.Count);
-                return list2[index];
+                var index = Random.Range(0, pool.Count);
+                return pool[index];
             }
             else
             {
@@ -341,9 +338,9 @@ namespace Game
             }
 
             var index = Random.Range(0, list.Count);
-            var skillData = list[index];
-            list.Remove(skillData);
-            return skillData;
+            var card = list[index];
+            list.Remove(card);
+            return card;
         }
 
         /// <summary>
@@ -441,7 +438,7 @@ namespace Game
                     }
 
                     var rare = Convert.ToInt32(d.Key);
-                    var num2 = 1;
+                    var type = 1;
 
                     var totalValue = 0;
                     foreach (var d2 in weaponRollData.type)
@@ -461,12 +458,12 @@ namespace Game
                             continue;
                         }
 
-                        // num2 stays 1 when the type table is empty.
-                        num2 = Convert.ToInt32(d2.Key);
+                        // type stays 1 when the type table is empty.
+                        type = Convert.ToInt32(d2.Key);
                         break;
                     }
 
-                    var equip = GetEquip(map, rare, num2, level);
+                    var equip = GetEquip(map, rare, type, level);
 
                     if (equip == null)
                     {
@@ -634,7 +631,7 @@ namespace Game
                     }
 
                     var rare = Convert.ToInt32(d.Key);
-                    var num2 = 1;
+                    var type = 1;
 
 
                     var totalValue2 = 0;
@@ -653,13 +650,13 @@ namespace Game
                             continue;
                         }
 
-                        num2 = Convert.ToInt32(d2.Key);
+                        type = Convert.ToInt32(d2.Key);
                         break;
                     }
 
                     foreach (var weapon in weapons)
                     {
-                        if (weapon.Rare == rare && weapon.Type == num2)
+                        if (weapon.Rare == rare && weapon.Type == type)
                         {
                             equips.Add(weapon);
                             break;
@@ -936,8 +933,7 @@ namespace Game
                     continue;
                 }
 
-                var rare = Convert.ToInt32(keyValuePair.Key);
-                return rare;
+                return Convert.ToInt32(keyValuePair.Key);
             }
 
             return 1;
