@@ -44,14 +44,14 @@ namespace Game
                 RoleMgr.GetMe().OnPause(true);
             }
             var canvas = GameObject.Find("Canvas");
-            foreach (Transform VARIABLE in canvas.transform)
+            foreach (Transform child in canvas.transform)
             {
-                GameObject.Destroy(VARIABLE.gameObject);
+                GameObject.Destroy(child.gameObject);
             }
             var ts = GameObject.FindGameObjectsWithTag("skill");
-            foreach (var VARIABLE in ts)
+            foreach (var obj in ts)
             {
-                GameObject.Destroy(VARIABLE.gameObject);
+                GameObject.Destroy(obj.gameObject);
             }
         }
         
@@ -73,11 +73,11 @@ namespace Game
                 RoleMgr.GetMe().OnPause(true);
             }
             var canvas = GameObject.Find("Canvas");
-            foreach (Transform VARIABLE in canvas.transform)
+            foreach (Transform child in canvas.transform)
             {
                 // The screens are hidden rather than destroyed. MainScene(true) relies on inactive
                 // children being the ones to bring back.
-                VARIABLE.gameObject.SetActive(false);
+                child.gameObject.SetActive(false);
             }
             CreateUiByName("Battle scene");
             // OnInit is skipped when the battle prefab does not register a FightScene instance,
@@ -115,18 +115,18 @@ namespace Game
                 }
                 var canvas = GameObject.Find("Canvas");
                 
-                foreach (Transform VARIABLE in canvas.transform)
+                foreach (Transform child in canvas.transform)
                 {
                     // An active state is the only marker telling hidden pre-battle screens from
                     // battle screens. A pre-battle screen that was already inactive before
                     // FightScene was entered would also be reactivated here.
-                    if (!VARIABLE.gameObject.activeSelf)
+                    if (!child.gameObject.activeSelf)
                     {
-                        VARIABLE.gameObject.SetActive(true);
+                        child.gameObject.SetActive(true);
                     }
                     else
                     {
-                        GameObject.Destroy(VARIABLE.gameObject);
+                        GameObject.Destroy(child.gameObject);
                     }
                     
                 }
@@ -171,7 +171,7 @@ namespace Game
         {
             ClearScene();
             var obj = CreateUiByName("game maker");
-            var m = obj.AddComponent<MakerUI>();
+            obj.AddComponent<MakerUI>();
         }
         
         public static void CreateSceneByName(string scene)
@@ -212,10 +212,10 @@ namespace Game
         /// Same as CreateUiByName but parents to a given transform, and leaves the RectTransform
         /// size as authored so list items keep their own size.
         /// </summary>
-        public static GameObject CreateUiToFather(Transform ui, string scene)
+        public static GameObject CreateUiToFather(Transform father, string scene)
         {
             var profab = Resources.Load("Profabs/" + scene);
-            GameObject obj = GameObject.Instantiate(profab, ui, true) as GameObject;
+            GameObject obj = GameObject.Instantiate(profab, father, true) as GameObject;
             if (obj == null)
             {
                 return obj;
@@ -232,9 +232,9 @@ namespace Game
         /// </summary>
         public static GameObject CreateTexiaoUi(string scene, Vector3 pos, Quaternion r)
         {
-            var filter = GameObject.Find("Battle ").transform.Find("texiao");
+            var parent = GameObject.Find("Battle ").transform.Find("texiao");
             var profab = Resources.Load("Partical/" + scene);
-            GameObject obj = GameObject.Instantiate(profab, pos, r, filter) as GameObject;
+            GameObject obj = GameObject.Instantiate(profab, pos, r, parent) as GameObject;
             return obj;
         }
 
@@ -266,7 +266,7 @@ namespace Game
             var obj = CreateUiByName("message3 scene");
             if (obj != null)
             {
-                var ui = obj.AddComponent<MessageBox3UI>();
+                obj.AddComponent<MessageBox3UI>();
                 obj.GetComponent<MessageBox3UI>().Init(str);
             }
         }
@@ -280,7 +280,7 @@ namespace Game
             var obj = CreateUiByName("reward scene");
             if (obj != null)
             {
-                var ui = obj.AddComponent<GetRewardUI>();
+                obj.AddComponent<GetRewardUI>();
                 obj.GetComponent<GetRewardUI>().Init(type,text, icon, ok,c,w,m,title);
             }
         }
@@ -332,13 +332,13 @@ namespace Game
             return obj;
         }
         
-        public static void ChooseCardUi(MonsterGroupData str)
+        public static void ChooseCardUi(MonsterGroupData group)
         {
             var obj = CreateUiByName("card choose");
             if (obj != null)
             {
                 var ui = obj.AddComponent<ChooseCardUI>();
-                ui.Init(str);
+                ui.Init(group);
             }
         }
 
@@ -353,12 +353,12 @@ namespace Game
         }
         
         //选择武器界面
-        public static void ChooseWeaponUi( MonsterGroupData str)
+        public static void ChooseWeaponUi( MonsterGroupData group)
         {
             var obj = CreateUiByName("weapon get");
             if (obj != null)
             {
-                obj.GetComponent<ChooseWeaponUI>().Init(str);
+                obj.GetComponent<ChooseWeaponUI>().Init(group);
             }
         }
         
@@ -380,7 +380,7 @@ namespace Game
             var obj = CreateUiByName("event scene");
             if (obj != null)
             {
-                var eventSceneUi = obj.AddComponent<EventSceneUI>();
+                obj.AddComponent<EventSceneUI>();
                 obj.GetComponent<EventSceneUI>().UpdateUi(data);
             }
         }
@@ -390,7 +390,7 @@ namespace Game
             var obj = CreateUiByName("event scene");
             if (obj != null)
             {
-                var eventSceneUi = obj.AddComponent<RestSceneUI>();
+                obj.AddComponent<RestSceneUI>();
                 obj.GetComponent<RestSceneUI>().UpdateUi(data);
             }
         }
@@ -400,7 +400,7 @@ namespace Game
             var obj = CreateUiByName("event scene");
             if (obj != null)
             {
-                var eventSceneUi = obj.AddComponent<PraySceneUI>();
+                obj.AddComponent<PraySceneUI>();
                 obj.GetComponent<PraySceneUI>().UpdateUi(data);
             }
         }
@@ -410,7 +410,7 @@ namespace Game
             var obj = CreateUiByName("skilldrop scene");
             if (obj != null)
             {
-                var eventSceneUi = obj.AddComponent<SkillDropUI>();
+                obj.AddComponent<SkillDropUI>();
                 obj.GetComponent<SkillDropUI>().UpdateUi(data);
             }
         }
@@ -420,7 +420,7 @@ namespace Game
             var obj = CreateUiByName("event scene");
             if (obj != null)
             {
-                var eventSceneUi = obj.AddComponent<TrainSceneUI>();
+                obj.AddComponent<TrainSceneUI>();
                 obj.GetComponent<TrainSceneUI>().UpdateUi(data);
             }
         }
@@ -519,7 +519,7 @@ namespace Game
         /// Same single-slot rule. MedicDesUI is added at runtime, unlike the card and equip pop-ups
         /// whose prefabs already carry their component.
         /// </summary>
-        public static void MedicDesUi(MedicProperty equipProperty, bool isShow, MedicUI ui)
+        public static void MedicDesUi(MedicProperty medicProperty, bool isShow, MedicUI ui)
         {
             if (isShow)
             {
@@ -531,7 +531,7 @@ namespace Game
                 if (obj != null)
                 {
                     obj.AddComponent<MedicDesUI>();
-                    obj.GetComponent<MedicDesUI>().UpdateUi(equipProperty, ui);
+                    obj.GetComponent<MedicDesUI>().UpdateUi(medicProperty, ui);
                 }
 
                 SingleDesUi = obj;
@@ -643,8 +643,8 @@ namespace Game
                 // and a role scale of 0.8, the effect ends at 0.8.
                 if (texiaoData.PosType == 1)
                 {
-                    var scale22 = skillui.transform.localScale;
-                    skillui.transform.localScale = new Vector3(scale22.x * scal.x, scale22.y * scal.y, scale22.z * scal.z);
+                    var effectScale = skillui.transform.localScale;
+                    skillui.transform.localScale = new Vector3(effectScale.x * scal.x, effectScale.y * scal.y, effectScale.z * scal.z);
                 }
             }
 
@@ -685,8 +685,8 @@ namespace Game
                 skillui.GetComponent<BulletLizi>().InitBullet(data,animatorData);
                 if (texiaoData.PosType == 1)
                 {
-                    var scale22 = skillui.transform.localScale;
-                    skillui.transform.localScale = new Vector3(scale22.x * scal.x, scale22.y * scal.y, scale22.z * scal.z);
+                    var effectScale = skillui.transform.localScale;
+                    skillui.transform.localScale = new Vector3(effectScale.x * scal.x, effectScale.y * scal.y, effectScale.z * scal.z);
                 }
             }
         }
@@ -725,8 +725,8 @@ namespace Game
                 skillui.GetComponent<BulletLizi>().InitBullet2(animatorData,damageList,texiaoPos,qua, texiao);
                 if (texiaoData.PosType == 1)
                 {
-                    var scale22 = skillui.transform.localScale;
-                    skillui.transform.localScale = new Vector3(scale22.x * scal.x, scale22.y * scal.y, scale22.z * scal.z);
+                    var effectScale = skillui.transform.localScale;
+                    skillui.transform.localScale = new Vector3(effectScale.x * scal.x, effectScale.y * scal.y, effectScale.z * scal.z);
                 }
             }
         }
@@ -781,17 +781,17 @@ namespace Game
                 // The end point is raised 1.2 units times the target's y scale to aim near the
                 // body instead of the feet.
                 var half = new Vector3(0, 1.2f * damage.Target.RoleUi.transform.localScale.y, 0);
-                Vector3[] pos2 = new[] {texiaoPos,damage.Target.RoleUi.transform.position + half};
+                Vector3[] points = new[] {texiaoPos,damage.Target.RoleUi.transform.position + half};
                 // Needs a LineRenderer with room for at least two positions on the prefab.
                 // SetPositions writes both points in world space, while texiaoPos is a local spawn
                 // position.
-                skillui.GetComponent<LineRenderer>().SetPositions(pos2);
+                skillui.GetComponent<LineRenderer>().SetPositions(points);
                 skillui.GetComponent<LineAnimator>().Init(role,texiaoData, texiao);
                 skillui.GetComponent<LineAnimator>().InitBullet2(null,damageList, texiaoPos, qua,texiao);
                 if (texiaoData.PosType == 1)
                 {
-                    var scale22 = skillui.transform.localScale;
-                    skillui.transform.localScale = new Vector3(scale22.x * scal.x, scale22.y * scal.y, scale22.z * scal.z);
+                    var effectScale = skillui.transform.localScale;
+                    skillui.transform.localScale = new Vector3(effectScale.x * scal.x, effectScale.y * scal.y, effectScale.z * scal.z);
                 }
             }
         }
@@ -806,7 +806,7 @@ namespace Game
             var obj = CreateUiByName("auto fight");
             if (obj != null)
             {
-                var ui = obj.AddComponent<AutoFightUI>();
+                obj.AddComponent<AutoFightUI>();
             }
         }
         
@@ -815,7 +815,7 @@ namespace Game
             var obj = CreateUiByName("quality scene");
             if (obj != null)
             {
-                var ui = obj.AddComponent<PropertyDesUI>();
+                obj.AddComponent<PropertyDesUI>();
             }
         }
         
@@ -824,7 +824,7 @@ namespace Game
             var obj = CreateUiByName("setting scene");
             if (obj != null)
             {
-                var ui = obj.AddComponent<SettingUI>();
+                obj.AddComponent<SettingUI>();
             }
         }
     }
