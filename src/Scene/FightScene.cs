@@ -179,13 +179,13 @@ namespace Scene
             // missing "weapon bg" node, so slots after a gap are never drawn.
             for (int i = 1; i < 6; i++)
             {
-                var temp = curEquips.Find("weapon bg" + i);
-                if (temp == null)
+                var slot = curEquips.Find("weapon bg" + i);
+                if (slot == null)
                     return;
                 var equipPro = Data.FileMgr.GameData.BackpackData.curEquips[i-1];
                 if (equipPro != null)
                 {
-                    Game.SceneMgr.EquipUI( temp,equipPro);
+                    Game.SceneMgr.EquipUI( slot,equipPro);
                 }
             }
         }
@@ -197,29 +197,29 @@ namespace Scene
             // or the indexer throws. A missing slot node is skipped and the loop goes on.
             for (int i = 1; i <= 7; i++)
             {
-                var temp = skillpack.Find("skill bg"+i);
-                if(temp == null)
+                var slot = skillpack.Find("skill bg"+i);
+                if(slot == null)
                     continue;
                 // Cards from the last refresh are destroyed first so a slot never holds two cards.
-                foreach (Transform VARIABLE in temp)
+                foreach (Transform child in slot)
                 {
-                    Destroy(VARIABLE.gameObject);
+                    Destroy(child.gameObject);
                 }
 
                 var skill = skills[i-1];
                 var data = skill?.SkillData;
                 if (data != null)
                 {
-                    var temp2 = Game.SceneMgr.CardUI(temp,new Data.BackCard{SkillData = data});
-                    if(temp2 == null)
+                    var card = Game.SceneMgr.CardUI(slot,new Data.BackCard{SkillData = data});
+                    if(card == null)
                         continue;
-                    skill.CardUi = temp2;
+                    skill.CardUi = card;
                     // Skills of type 2 get no drag handler, so those cards stay fixed in their
                     // slot.
-                    if(data.Skill_type!=2)
-                        temp2.AddComponent<UI.Backpack.DragUI2>();
-                    temp2.AddComponent<UI.Backpack.FightSkillUI>();
-                    temp2.GetComponent<UI.Backpack.FightSkillUI>().Init(skill);
+                    if(data.Skill_type!=(int) Skill.Skills.Define.SKILL_TYPE.Weapon)
+                        card.AddComponent<UI.Backpack.DragUI2>();
+                    card.AddComponent<UI.Backpack.FightSkillUI>();
+                    card.GetComponent<UI.Backpack.FightSkillUI>().Init(skill);
                 }
             }
         }
@@ -493,47 +493,46 @@ namespace Scene
         /// </summary>
         public void UpdateRoleDes(Transform root,Role.BaseRole role)
         {
-            var instance = role;
-            var transform = root.Find("Level");
+            var level = root.Find("Level");
             {
-                transform.Find("Text").GetComponent<Text>().text = role.Config.level.ToString();
+                level.Find("Text").GetComponent<Text>().text = role.Config.level.ToString();
             }
 
             var info = root.Find("quality");
             {
                 var attT = info.Find("Att");
                 // Stats are floored for display, e.g. attack 12.9 shows as ":12".
-                attT.Find("Text").GetComponent<Text>().text = ":" + Mathf.FloorToInt(instance.GetCurAtt());
+                attT.Find("Text").GetComponent<Text>().text = ":" + Mathf.FloorToInt(role.GetCurAtt());
         
                 var speedt = info.Find("Speed");
-                speedt.Find("Text").GetComponent<Text>().text = ":" + Mathf.FloorToInt(instance.GetCurSpeed());
+                speedt.Find("Text").GetComponent<Text>().text = ":" + Mathf.FloorToInt(role.GetCurSpeed());
         
                 var armort = info.Find("Armor");
-                armort.Find("Text").GetComponent<Text>().text = ":" + Mathf.FloorToInt(instance.GetCurArmor());
+                armort.Find("Text").GetComponent<Text>().text = ":" + Mathf.FloorToInt(role.GetCurArmor());
         
                 var physical_res = info.Find("Physical_res");
                 // Resistances are fractions shown as whole percents, e.g. 0.257 shows as ":25%".
-                physical_res.Find("Text").GetComponent<Text>().text = ":"+ Mathf.FloorToInt(instance.GetCurPhysical_res()*100) + "%";
+                physical_res.Find("Text").GetComponent<Text>().text = ":"+ Mathf.FloorToInt(role.GetCurPhysical_res()*100) + "%";
         
                 var magic_res = info.Find("Magic_res");
-                magic_res.Find("Text").GetComponent<Text>().text =":"+Mathf.FloorToInt(instance.GetCurMagic_res()*100) + "%";
+                magic_res.Find("Text").GetComponent<Text>().text =":"+Mathf.FloorToInt(role.GetCurMagic_res()*100) + "%";
         
                 // Same trailing space as in Awake; Find only matches the exact child name.
                 var damage_res = info.Find("Damage_res ");
-                damage_res.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(instance.GetDamage_res()*100) + "%";
+                damage_res.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(role.GetDamage_res()*100) + "%";
 
                 // Same trailing space as in Awake; Find only matches the exact child name.
                 var strength = info.Find("Strength ");
-                strength.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(instance.GetStrength());
+                strength.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(role.GetStrength());
         
                 var agility = info.Find("Agility");
-                agility.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(instance.GetAgility());
+                agility.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(role.GetAgility());
         
                 var Intellect = info.Find("Intellect");
-                Intellect.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(instance.GetIntellect());
+                Intellect.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(role.GetIntellect());
                 
                 var Lucky = info.Find("Lucky");
-                Lucky.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(instance.GetLucky());
+                Lucky.Find("Text").GetComponent<Text>().text = ":"+Mathf.FloorToInt(role.GetLucky());
             }
             
             //刷新血条
