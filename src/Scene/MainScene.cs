@@ -139,7 +139,7 @@ namespace Scene
             // 里程碑
             transform.Find("down").Find("num").GetComponent<Text>().text = Convert.ToString(FileMgr.GameData.SceneData.scenes.Count);
             // 场景名称
-            SceneData sceneData = JsonDataMgr.GetSceneConfigByName(Convert.ToString("scene_" + FileMgr.GameData.SceneData.scene));
+            SceneData sceneData = JsonDataMgr.GetSceneConfigByName("scene_" + FileMgr.GameData.SceneData.scene);
             if (sceneData != null)
             {
                 transform.Find("down").Find("Text").GetComponent<Text>().text = sceneData.DesName;
@@ -298,15 +298,14 @@ namespace Scene
             List<SceneGameData> sceneGameDatas = FileMgr.GameData.SceneData.scenes;
             // Only as many nodes are shown as GetSceneCountEx allows, and never more than the
             // scenes list holds.
-            int count1 = FileMgr.GetSceneCountEx();
-            for (var i = 0; i < count1; i++)
+            int shownCount = FileMgr.GetSceneCountEx();
+            for (var i = 0; i < shownCount; i++)
             {
                 if (sceneGameDatas.Count <= i)
                 {
                     break;
                 }
-                var scene1 = sceneGameDatas[i];
-                SceneMgr.SceneUI(sceneUI, i, scene1);
+                SceneMgr.SceneUI(sceneUI, i, sceneGameDatas[i]);
             }
         }
 
@@ -396,8 +395,7 @@ namespace Scene
                 {
                     break;
                 }
-                var scene1 = sceneGameDatas[i];
-                sceneUI.GetChild(i)?.GetComponent<UI.SceneUI>()?.UpdateUi(i,scene1);
+                sceneUI.GetChild(i)?.GetComponent<UI.SceneUI>()?.UpdateUi(i,sceneGameDatas[i]);
             }
         }
 
