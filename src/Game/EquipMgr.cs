@@ -186,148 +186,148 @@ namespace Game
                 float value = UnityEngine.Random.Range(0, num) % num;
                 string str = "Att";
                 // The order of these checks must match the order of the sums in
-                // GetQualityRandomValue2, or the slices will not line up.
-                if (IsRandom(value, 0, GetQualityRandomValue2(quality, str)))
+                // GetCumulativeWeight, or the slices will not line up.
+                if (IsRandom(value, 0, GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                string str2 = "Att";
+                string prev = "Att";
                 str = "Health";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Health";
+                prev = "Health";
                 str = "Shield";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Shield";
+                prev = "Shield";
                 str = "Armor";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Armor";
+                prev = "Armor";
                 str = "Strength";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Strength";
+                prev = "Strength";
                 str = "Agility";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Agility";
+                prev = "Agility";
                 str = "Intellect";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Intellect";
+                prev = "Intellect";
                 str = "Lucky";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Lucky";
+                prev = "Lucky";
                 str = "Health_regeneration";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Health_regeneration";
+                prev = "Health_regeneration";
                 str = "Mana";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Mana";
+                prev = "Mana";
                 str = "Mana_regeneration";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Mana_regeneration";
+                prev = "Mana_regeneration";
                 str = "Speed";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Speed";
+                prev = "Speed";
                 str = "Dodge";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Dodge";
+                prev = "Dodge";
                 str = "Crit_rate";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Crit_rate";
+                prev = "Crit_rate";
                 str = "Crit_damage";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Crit_damage";
+                prev = "Crit_damage";
                 str = "Crit_rate2";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Crit_rate2";
+                prev = "Crit_rate2";
                 str = "Crit_damage2";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Crit_damage2";
+                prev = "Crit_damage2";
                 str = "Damage_res";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Damage_res";
+                prev = "Damage_res";
                 str = "Physical_res";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Physical_res";
+                prev = "Physical_res";
                 str = "Magic_res";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
                 }
-                str2 = "Magic_res";
+                prev = "Magic_res";
                 str = "Life_steal";
-                if (IsRandom(value, GetQualityRandomValue2(quality, str2), GetQualityRandomValue2(quality, str)))
+                if (IsRandom(value, GetCumulativeWeight(quality, prev), GetCumulativeWeight(quality, str)))
                 {
                     names[i] = str;
                     continue;
@@ -371,7 +371,7 @@ namespace Game
         /// Cumulative weight of all stats up to and including str, in the same order as
         /// GetQualityRandom. An unknown name returns the total of all weights.
         /// </summary>
-        public static float GetQualityRandomValue2(Data.EquipQuality quality, string str)
+        public static float GetCumulativeWeight(Data.EquipQuality quality, string str)
         {
             float begin = 0;
             begin += quality.Att;
