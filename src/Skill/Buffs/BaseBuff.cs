@@ -36,82 +36,82 @@ namespace Skill.Buffs
             }
             else
             {
-                BaseBuff buff1;
+                BaseBuff newBuff;
                 // Any type not matched below falls back to a plain BaseBuff that only times out
                 // and shows its visual.
                 if (id.Equals("fire") || id.Equals("blood"))
                 {
-                    buff1 = new DamageBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new DamageBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("mana"))
                 {
-                    buff1 = new ManaBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new ManaBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("stun") || id.Equals("silent"))
                 {
-                    buff1 = new DaduanBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new DaduanBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("bianshen"))
                 {
-                    buff1 = new BianshenBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new BianshenBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("bianyang"))
                 {
-                    buff1 = new BianYangBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new BianYangBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("doom"))
                 {
-                    buff1 = new DoomBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new DoomBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("posion"))
                 {
-                    buff1 = new PosionBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new PosionBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("xianji"))
                 {
-                    buff1 = new XianjiBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new XianjiBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("momian"))
                 {
-                    buff1 = new MomianBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new MomianBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("xuwu"))
                 {
-                    buff1 = new XuwuBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new XuwuBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("jingxiang"))
                 {
-                    buff1 = new JingxiangBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new JingxiangBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("yaozhu1") || id.Equals("yaozhu2"))
                 {
-                    buff1 = new YaozhuBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new YaozhuBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("juedou1") || id.Equals("juedou2"))
                 {
-                    buff1 = new JuedouBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new JuedouBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("fanbei"))
                 {
-                    buff1 = new XuliBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new XuliBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else if (id.Equals("shuimian") || id.Equals("cure"))
                 {
-                    buff1 = new ShuimianBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new ShuimianBuff(buffControl, curLists, buffData, target, skill);
                 }
                 else
                 {
-                    buff1 = new BaseBuff(buffControl, curLists, buffData, target, skill);
+                    newBuff = new BaseBuff(buffControl, curLists, buffData, target, skill);
                 }
 
                 // The timer is set before the buff joins the list, so stacking subclasses count
                 // their first application here too.
-                buff1.SetTimer(buffData.Time);
+                newBuff.SetTimer(buffData.Time);
                 Debug.Log("buff:" + buffData.Des_name);
-                curLists.Add(buff1);
+                curLists.Add(newBuff);
                 //active buff
                 buffControl.Actives();
-                buff1.Start();
+                newBuff.Start();
                 // FightScene may be absent outside a battle, so the description refresh is skipped
                 // then.
                 if (FightScene.GetMe())
@@ -174,9 +174,9 @@ namespace Skill.Buffs
             Time *= per;
         }
 
-        public void SetTime2(float per)
+        public void SetTime2(float value)
         {
-            Time += per;
+            Time += value;
         }
 
         /// <summary>
