@@ -590,13 +590,13 @@ namespace Skill
             // player's save data.
             if (target is Role.Player)
             {
-                // Takes half the player's gold as a negative amount. With 300 gold, aaa is -150,
+                // Takes half the player's gold as a negative amount. With 300 held, gold is -150,
                 // and 150 then feeds the damage formula.
-                float aaa = -(Data.FileMgr.GetGold() / 2.0f);
-                Data.FileMgr.AddGold(ref aaa);
-                float damage = this.GetDamage(target, value, -aaa);
+                float gold = -(Data.FileMgr.GetGold() / 2.0f);
+                Data.FileMgr.AddGold(ref gold);
+                float damage = this.GetDamage(target, value, -gold);
                 this.Role.DealDamage(target, damage, false);
-                DropHpMgr.GetSkillNameUi(target.RoleUi.dropHp, aaa + "金币");
+                DropHpMgr.GetSkillNameUi(target.RoleUi.dropHp, gold + "金币");
             }
         }
         private void Ondianjin(Role.BaseRole target, float value, float damageEx)
@@ -605,9 +605,9 @@ namespace Skill
             {
                 // Gold reward is the caster's price scaled by (1 + value). With price 10 and value
                 // 0.5, the player gains 15.
-                float aaa = (this.Role.Config.price * (1 + value));
-                Data.FileMgr.AddGold(ref aaa);
-                DropHpMgr.GetSkillNameUi(this.Role.RoleUi.dropHp, "+" + aaa + "金币");
+                float gold = (this.Role.Config.price * (1 + value));
+                Data.FileMgr.AddGold(ref gold);
+                DropHpMgr.GetSkillNameUi(this.Role.RoleUi.dropHp, "+" + gold + "金币");
             }
             // The caster is removed whether or not gold was paid. The "none" type uses this path
             // with value 0, so it only removes the caster.
@@ -799,12 +799,12 @@ namespace Skill
             // Mana gained is a flat amount plus amounts scaled from strength, agility and
             // intellect, reduced by magic resistance. With 10 flat, 20 strength at 0.5, and 0 from
             // the other stats, the base is 20; at 0.25 resistance the target gains 15.
-            float num2 = this.Role.GetStrength() * floats["2"];
-            float num3 = this.Role.GetAgility() * floats["3"];
-            float num4 = this.Role.GetIntellect() * floats["4"];
-            num = num + num2;
-            num += num3;
-            num += num4;
+            float fromStrength = this.Role.GetStrength() * floats["2"];
+            float fromAgility = this.Role.GetAgility() * floats["3"];
+            float fromIntellect = this.Role.GetIntellect() * floats["4"];
+            num = num + fromStrength;
+            num += fromAgility;
+            num += fromIntellect;
             num *= 1 - this.Role.GetCurMagic_res();
             target.AddMp(num);
         }
@@ -976,11 +976,11 @@ namespace Skill
                 return false;
             }
             Role.BaseRole role = Game.RoleMgr.GetMe().CreateRole(target.Camp, data.Name, r, null, null, this.Role.Config.level + level, true);
-            Data.TexiaoAnimatorData partical = Data.JsonDataMgr.GetAnimatorEventDataByName("texiao70").Texiao;
-            Data.ParticalData data2 = Data.JsonDataMgr.GetParticalData(partical.name);
-            if (data2 != null)
+            Data.TexiaoAnimatorData animatorData = Data.JsonDataMgr.GetAnimatorEventDataByName("texiao70").Texiao;
+            Data.ParticalData partical = Data.JsonDataMgr.GetParticalData(animatorData.name);
+            if (partical != null)
             {
-                Game.SceneMgr.TexiaoUi(role, data2, partical);
+                Game.SceneMgr.TexiaoUi(role, partical, animatorData);
             }
             return true;
         }
