@@ -44,7 +44,7 @@ namespace Skill
             return ns;
         }
         //卸下一个特殊
-        public void RemoveSpecial(int skill)
+        public void RemoveSpecial(int cardIndex)
         {
             // Matches on the owning skill's CardIndex. Only the first match is shut down and
             // removed; any further specials on the same card stay. Returning right after the
@@ -54,7 +54,7 @@ namespace Skill
                 BaseSpecial special = Specials[i];
                 // Specials without a skill are skipped by the null-conditional and can never be
                 // removed this way.
-                if (special != null && special.Skill?.CardIndex == skill)
+                if (special != null && special.Skill?.CardIndex == cardIndex)
                 {
                     // Shutdown runs before the removal, while the special is still in the list.
                     special.Shutdown();
@@ -419,14 +419,14 @@ namespace Skill
             if (special != null)
             {
                 // Both reads throw if the special's config lacks the "1" key.
-                string role = special.SpecialData.String["1"];
+                string roleName = special.SpecialData.String["1"];
                 float rate = special.SpecialData.Float["1"];
                 // Adds the rate once for every role in RoleMgr.GetMe().Roles whose config name
                 // matches, so two matching roles at rate 0.1 give 1.2. The roles are not
                 // restricted to this character's side.
                 foreach (var item in RoleMgr.GetMe().Roles)
                 {
-                    if (item.Value.Config.name.Equals(role))
+                    if (item.Value.Config.name.Equals(roleName))
                     {
                         ret += rate;
                     }

@@ -334,9 +334,9 @@ namespace Skill.Specials
 		//增加护盾
 		public void Update_Sheild()
 		{
-			var troleControl = SpecialControl.Role;
+			var role = SpecialControl.Role;
 			// Adds Float["2"] on top of the current shield each call, so repeated calls stack.
-			troleControl.SetCurSheild(troleControl.GetCurSheild() + SpecialData.Float["2"]);
+			role.SetCurSheild(role.GetCurSheild() + SpecialData.Float["2"]);
 		}
 
 		//死亡凋零

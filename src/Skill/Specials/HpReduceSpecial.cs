@@ -13,9 +13,9 @@ namespace Skill.Specials
 
 		public override void OnCast()
 		{
-			var tcontrol = SpecialControl.Role;
-			var maxhp = tcontrol.GetMaxHp();
-			var curhp = tcontrol.GetCurHp();
+			var role = SpecialControl.Role;
+			var maxhp = role.GetMaxHp();
+			var curhp = role.GetCurHp();
 			// Step count of missing health fraction, floored. With Float["1"] = 0.1, maxhp 1000
 			// and curhp 650: 0.35 / 0.1 = 3.5, floored to 3 steps. Full health gives 0.
 			var jibei = UnityEngine.Mathf.Floor((maxhp - curhp) / maxhp / SpecialData.Float["1"]);
