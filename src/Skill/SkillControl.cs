@@ -640,14 +640,13 @@ namespace Skill{
 			if(skills.Count == 0)
 				return;
 
-			BaseSkill skill = mode;
-			if(skill.IsOpen == false){
+			if(mode.IsOpen == false){
 				Debug.Log("技能没有打开.");
 				return;
 			}
 
 			// A "start" skill ignores the cooldown flag, so it can cast even while marked used.
-			if(!skill.GetCanCast() && !mode.SkillData.Chufa_type.Equals("start"))
+			if(!mode.GetCanCast() && !mode.SkillData.Chufa_type.Equals("start"))
 				return;
 
 			// A true result ends the cast before the skill is marked used.
@@ -656,8 +655,8 @@ namespace Skill{
 				return;
 			}
 
-			skill.SetCanCast(false);
-			Role.OnAttacking_skill(skill, mode.SkillData, role, 0, damageEx, 0, false);
+			mode.SetCanCast(false);
+			Role.OnAttacking_skill(mode, mode.SkillData, role, 0, damageEx, 0, false);
 		}
 
 		/// <summary>

@@ -242,7 +242,7 @@ namespace Skill.Skills
 			}
 			//是否满足血量条件
 			else if (SkillData.Target.Teshu.Equals("MaxHpPer") && !isHeroPos &&
-			         ((float) role.GetCurHp() / (float) role.GetMaxHp() > SkillData.Target.TeshuNum))
+			         (role.GetCurHp() / role.GetMaxHp() > SkillData.Target.TeshuNum))
 			{
 				Game.SceneMgr.MessageBox3Ui("条件不满足");
 				return false;
