@@ -62,10 +62,10 @@ namespace Skill
             var texiaoData = JsonDataMgr.GetAnimatorEventDataByName(buffData.Texiao2);
             if (texiaoData != null)
             {
-                var tt = texiaoData.Texiao;
-                var data = JsonDataMgr.GetParticalData(tt.name);
+                var animatorData = texiaoData.Texiao;
+                var data = JsonDataMgr.GetParticalData(animatorData.name);
                 if (data != null)
-                    SceneMgr.TexiaoUi(Role, data, tt);
+                    SceneMgr.TexiaoUi(Role, data, animatorData);
             } 
             // Creating and registering the buff in Buffs is left to BaseBuff.CreateBuff, which
             // receives this controller.

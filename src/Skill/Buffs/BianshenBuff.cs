@@ -53,14 +53,14 @@ namespace Skill.Buffs
             base.End();
             //do
             BuffControl.Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>().sprite = _sprite;
-            var target = BuffControl.Role;
+            var role = BuffControl.Role;
             // Without the skill or the saved temporary skill, HP and skills are not restored.
             if (skill == null)
             {
                 return;
             }
 
-            if (target == null)
+            if (role == null)
             {
                 return;
             }
@@ -78,10 +78,10 @@ namespace Skill.Buffs
                 return;
             }
 
-            var hp = target.GetCurHp();
+            var hp = role.GetCurHp();
             // Dividing by the same factor undoes the Start scaling, e.g. 150 back to 100 if HP is
             // unchanged.
-            target.SetCurHp(hp / (1 + BuffData.Float["6"]));
+            role.SetCurHp(hp / (1 + BuffData.Float["6"]));
             control.SpecialControl.RemoveSpecial(cur.CardIndex);
             control.Skills[cur.CardIndex].Shutdown();
             // The skill saved in tempSkill goes back into its card slot after the current one
