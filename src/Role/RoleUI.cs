@@ -33,9 +33,9 @@ namespace Role
         public GameObject choose2;
 
         public int Direct;
-        private float _num1;
-        private float _num2;
-        private float _ttt;
+        private float _hpTarget;
+        private float _armorTarget;
+        private float _actionTime;
 
         void Awake()
         {
@@ -91,7 +91,7 @@ namespace Role
         }
 
         /// <summary>
-        /// Eases the lagging bars (blood2, armor2) toward the targets _num1/_num2 that SetHpBar and
+        /// Eases the lagging bars (blood2, armor2) toward the targets _hpTarget/_armorTarget that SetHpBar and
         /// SetSheildBar store, moving by time per call. When within CommonConfig.bloodLowChange
         /// they snap to the target, which stops them from oscillating around it.
         /// </summary>
@@ -101,47 +101,47 @@ namespace Role
             {
                 return;
             }
-            float num1 = 0;
-            float num2 = 0;
+            float hpScale = 0;
+            float armorScale = 0;
             float currstate = blood2.transform.localScale.x;
-            if (System.Math.Abs(currstate - _num1) < CommonConfig.bloodLowChange)
+            if (System.Math.Abs(currstate - _hpTarget) < CommonConfig.bloodLowChange)
             {
-                num1 = _num1;
+                hpScale = _hpTarget;
             }
             else
             {
-                if (currstate > _num1)
+                if (currstate > _hpTarget)
                 {
                     // Each branch moves by time and can overshoot the target; the snap above pulls
                     // it back on a later call.
-                    num1 = currstate - time;
+                    hpScale = currstate - time;
                 }
-                if (currstate < _num1)
+                if (currstate < _hpTarget)
                 {
-                    num1 = currstate + time;
+                    hpScale = currstate + time;
                 }
             }
             // Hides the whole bar group while the lagging health bar is at or above 1, so a
             // full-health fighter shows no bar.
-            blood.transform.parent.gameObject.SetActive(num1 - 1 < 0);
-            blood2.transform.localScale = new Vector3(num1, 1, 1);
+            blood.transform.parent.gameObject.SetActive(hpScale - 1 < 0);
+            blood2.transform.localScale = new Vector3(hpScale, 1, 1);
             currstate = armor2.transform.localScale.x;
-            if (System.Math.Abs(currstate - _num2) < CommonConfig.bloodLowChange)
+            if (System.Math.Abs(currstate - _armorTarget) < CommonConfig.bloodLowChange)
             {
-                num2 = _num2;
+                armorScale = _armorTarget;
             }
             else
             {
-                if (currstate > _num2)
+                if (currstate > _armorTarget)
                 {
-                    num2 = currstate - time;
+                    armorScale = currstate - time;
                 }
-                if (currstate < _num2)
+                if (currstate < _armorTarget)
                 {
-                    num2 = currstate + time;
+                    armorScale = currstate + time;
                 }
             }
-            armor2.transform.localScale = new Vector3(num2, 1, 1);
+            armor2.transform.localScale = new Vector3(armorScale, 1, 1);
             if (FightScene.GetMe() == null)
             {
                 return;
@@ -150,19 +150,19 @@ namespace Role
             {
                 // The info panel bars use the world bar ratio times 0.1, matching the 0.1 base
                 // scale of the panel bars.
-                FightScene.GetMe().heroInfo.Find("bloodbar/blood 2").localScale = new Vector3(num1 * 0.1f, 0.1f, 0.1f);
-                FightScene.GetMe().heroInfo.Find("bloodbar/bloodarmor 2").localScale = new Vector3(num2 * 0.1f, 0.1f, 0.1f);
+                FightScene.GetMe().heroInfo.Find("bloodbar/blood 2").localScale = new Vector3(hpScale * 0.1f, 0.1f, 0.1f);
+                FightScene.GetMe().heroInfo.Find("bloodbar/bloodarmor 2").localScale = new Vector3(armorScale * 0.1f, 0.1f, 0.1f);
             }
             if (FightScene.GetMe().TargetEnemy == Role)
             {
-                FightScene.GetMe().enemyInfo.Find("bloodbar/blood 2").localScale = new Vector3(num1 * 0.1f, 0.1f, 0.1f);
-                FightScene.GetMe().enemyInfo.Find("bloodbar/bloodarmor 2").localScale = new Vector3(num2 * 0.1f, 0.1f, 0.1f);
+                FightScene.GetMe().enemyInfo.Find("bloodbar/blood 2").localScale = new Vector3(hpScale * 0.1f, 0.1f, 0.1f);
+                FightScene.GetMe().enemyInfo.Find("bloodbar/bloodarmor 2").localScale = new Vector3(armorScale * 0.1f, 0.1f, 0.1f);
             }
         }
 
         public void SetAction(float value)
         {
-            _ttt = value;
+            _actionTime = value;
         }
 
         /// <summary>
@@ -171,15 +171,15 @@ namespace Role
         /// </summary>
         public bool Update_round(float time)
         {
-            _ttt += time;
-            float currstate = Role.GetCurSpeed();
+            _actionTime += time;
+            float speed = Role.GetCurSpeed();
             // 3.6 maps progress 0..100 onto 0..360 degrees of the dial.
-            material.SetFloat("_Angle", _ttt * currstate * 3.6f);
+            material.SetFloat("_Angle", _actionTime * speed * 3.6f);
             // The gauge fills when elapsed time times speed reaches 100. For example, at speed 20
             // that takes 5 time units; the gauge then restarts at 0.
-            if (_ttt * currstate >= 100)
+            if (_actionTime * speed >= 100)
             {
-                _ttt = 0;
+                _actionTime = 0;
                 Role.Action();
                 return false;
             }
@@ -202,7 +202,7 @@ namespace Role
                 num = cur / (max + sheild);
             }
             // Sets the target that Update_1f eases blood2 toward.
-            _num1 = num;
+            _hpTarget = num;
             blood.transform.localScale = new Vector3(num, 1, 1);
             if (FightScene.GetMe() == null)
             {
@@ -270,7 +270,7 @@ namespace Role
             }
             float num = (Role.GetCurHp() + cur) / (Role.GetMaxHp() + cur);
             // Sets the target that Update_1f eases armor2 toward.
-            _num2 = num;
+            _armorTarget = num;
             armor.transform.localScale = new Vector3(num, 1, 1);
             if (FightScene.GetMe() == null)
             {
