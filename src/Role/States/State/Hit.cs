@@ -18,8 +18,8 @@ namespace Role.States.State
         /// The effect applied on entry; ExternalEvent and Complete divide the sprite colour and
         /// scale by these same factors to undo it, so it must not change between entry and restore.
         /// </summary>
-        private AnimatorDataTexiao Texiao = new AnimatorDataTexiao();
-        private bool _isMove;
+        private AnimatorDataTexiao _texiao = new AnimatorDataTexiao();
+        private bool _noMove;
         /// <summary>
         /// Guards the restore so that whichever of ExternalEvent or Complete runs first undoes the
         /// effect, and the other does nothing; dividing twice would shrink and darken the role.
@@ -63,7 +63,7 @@ namespace Role.States.State
             }
 
             // When the animation's move is "att0", UpdatePos leaves the position alone.
-            _isMove = animatorData.Move.Equals("att0");
+            _noMove = animatorData.Move.Equals("att0");
             _isMiss = roleStateData.Animation.Equals("dodge");
 
             // Damage numbers are shown before the effect check, so a hit with Scale 0 still shows
@@ -80,7 +80,7 @@ namespace Role.States.State
             // gets restored.
             _once = false;
             var cur = animatorData.Texiao;
-            Texiao = cur;
+            _texiao = cur;
             var roleSpriteRenderer = Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>();
             var color = roleSpriteRenderer.color;
             // The effect is multiplicative. For example, colour r 1.0 times R 0.5 gives 0.5, and
@@ -115,9 +115,9 @@ namespace Role.States.State
         /// </summary>
         public override bool ExternalEvent(StateType key)
         {
-            // This reads Texiao from the last entry that had an effect; before any such entry it
+            // This reads _texiao from the last entry that had an effect; before any such entry it
             // holds Scale 0, so nothing is undone.
-            if (Texiao.Scale == 0)
+            if (_texiao.Scale == 0)
             {
                 return true;
             }
@@ -131,12 +131,12 @@ namespace Role.States.State
             var roleSpriteRenderer = Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>();
             var color = roleSpriteRenderer.color;
             roleSpriteRenderer.color = new
-            Color(color.r / Texiao.R, color.g / Texiao.G, color.b / Texiao.B, color.a / Texiao.A);
+            Color(color.r / _texiao.R, color.g / _texiao.G, color.b / _texiao.B, color.a / _texiao.A);
 
             var transform = Role.RoleUi.roleUI;
             var scale = transform.localScale;
             transform.localScale = new
-                Vector3(scale.x / Texiao.Scale, scale.y / Texiao.Scale, scale.z / Texiao.Scale);
+                Vector3(scale.x / _texiao.Scale, scale.y / _texiao.Scale, scale.z / _texiao.Scale);
             return true;
         }
 
@@ -148,7 +148,7 @@ namespace Role.States.State
         public override void Complete()
         {
             base.Complete();
-            if (Texiao.Scale == 0)
+            if (_texiao.Scale == 0)
             {
                 return;
             }
@@ -162,11 +162,11 @@ namespace Role.States.State
             var roleSpriteRenderer = Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>();
             var color = roleSpriteRenderer.color;
             roleSpriteRenderer.color = new
-            Color(color.r / Texiao.R, color.g / Texiao.G, color.b / Texiao.B, color.a / Texiao.A);
+            Color(color.r / _texiao.R, color.g / _texiao.G, color.b / _texiao.B, color.a / _texiao.A);
             var transform = Role.RoleUi.roleUI;
             var scale = transform.localScale;
             transform.localScale = new
-                Vector3(scale.x / Texiao.Scale, scale.y / Texiao.Scale, scale.z / Texiao.Scale);
+                Vector3(scale.x / _texiao.Scale, scale.y / _texiao.Scale, scale.z / _texiao.Scale);
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace Role.States.State
         /// </summary>
         private void UpdatePos(float time)
         {
-            if (_isMove)
+            if (_noMove)
             {
                 return;
             }
