@@ -72,40 +72,40 @@ namespace Role.States
             {
                 if (RoleStateData != null && RoleStateData.DamageList != null && RoleStateData.DamageList.Count > 0)
                 {
-                    var data2 = Data.JsonDataMgr.GetAnimatorDataByName(texiao.bullet);
-                    if (data2 == null)
+                    var bulletData = Data.JsonDataMgr.GetAnimatorDataByName(texiao.bullet);
+                    if (bulletData == null)
                     {
                         return;
                     }
                     // chain and bullet1 send one projectile call covering the whole damage list.
                     // Every other move type sends one call per hit.
-                    if (data2.Move.Equals("chain"))
+                    if (bulletData.Move.Equals("chain"))
                     {
-                        Game.SceneMgr.BulletUi2(Role, data, RoleStateData.DamageList, data2, texiao);
+                        Game.SceneMgr.BulletUi2(Role, data, RoleStateData.DamageList, bulletData, texiao);
                     }
-                    else if (data2.Move.Equals("bullet1"))
+                    else if (bulletData.Move.Equals("bullet1"))
                     {
-                        Game.SceneMgr.BulletUi2(Role, data, RoleStateData.DamageList, data2, texiao);
+                        Game.SceneMgr.BulletUi2(Role, data, RoleStateData.DamageList, bulletData, texiao);
                     }
                     else
                     {
                         foreach (var m in RoleStateData.DamageList)
                         {
-                            if (data2.Move.Equals("bullet2"))
+                            if (bulletData.Move.Equals("bullet2"))
                             {
-                                Game.SceneMgr.BulletUi(Role, data, m, data2, texiao);
+                                Game.SceneMgr.BulletUi(Role, data, m, bulletData, texiao);
                             }
-                            else if (data2.Move.Equals("bullet3"))
+                            else if (bulletData.Move.Equals("bullet3"))
                             {
-                                Game.SceneMgr.BulletUi(Role, data, m, data2, texiao);
+                                Game.SceneMgr.BulletUi(Role, data, m, bulletData, texiao);
                             }
-                            else if (data2.Move.Equals("bullet4"))
+                            else if (bulletData.Move.Equals("bullet4"))
                             {
-                                Game.SceneMgr.BulletUi(Role, data, m, data2, texiao);
+                                Game.SceneMgr.BulletUi(Role, data, m, bulletData, texiao);
                             }
                             else
                             {
-                                Game.SceneMgr.BulletUi(Role, data, m, data2, texiao);
+                                Game.SceneMgr.BulletUi(Role, data, m, bulletData, texiao);
                             }
                         }
                     }

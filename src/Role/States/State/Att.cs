@@ -12,7 +12,7 @@ namespace Role.States.State
     public class Att : BaseState
     {
         private List<AnimatorEventData> _eventDataList;
-        private bool _isMove = false;
+        private bool _noMove = false;
         private bool _isBack = false;
         private int _curTargetIndex = -1;
 
@@ -36,10 +36,10 @@ namespace Role.States.State
             List<AnimatorEventData> eventDataList = new List<AnimatorEventData>();
             foreach (var pair in data.Event)
             {
-                var data2 = JsonDataMgr.GetAnimatorEventDataByName(pair.Value);
-                if (data2 != null)
+                var eventData = JsonDataMgr.GetAnimatorEventDataByName(pair.Value);
+                if (eventData != null)
                 {
-                    eventDataList.Add(data2);
+                    eventDataList.Add(eventData);
                 }
             }
             _isBack = false;
@@ -50,8 +50,8 @@ namespace Role.States.State
             {
                 _curTargetIndex = 0;
             }
-            // _isMove being true means the attacker does not move forward; see UpdatePos.
-            _isMove = data.Move.Equals("att0");
+            // _noMove being true means the attacker does not move forward; see UpdatePos.
+            _noMove = data.Move.Equals("att0");
             return true;
         }
 
@@ -96,7 +96,7 @@ namespace Role.States.State
 
         private void UpdatePos(float time)
         {
-            if (_isMove)
+            if (_noMove)
             {
                 return;
             }

@@ -9,7 +9,7 @@ namespace Role.States.State
     /// </summary>
     public class Dead : BaseState
     {
-        private float _num = 1f;
+        private float _alpha = 1f;
 
         public Dead(BaseRole role) : base(role)
         {
@@ -30,7 +30,7 @@ namespace Role.States.State
             }
             // Removal happens on the update after alpha drops below 0. For example, with time 0.1
             // that takes about 11 updates.
-            if (_num < 0)
+            if (_alpha < 0)
             {
                 Complete();
             }
@@ -38,7 +38,7 @@ namespace Role.States.State
             {
                 SpriteRenderer e = Role.RoleUi.roleUI.Find("role").GetComponent<SpriteRenderer>();
                 Color c = e.color;
-                e.color = new Color(c.r, c.g, c.b, _num -= time);
+                e.color = new Color(c.r, c.g, c.b, _alpha -= time);
             }
 
         }
