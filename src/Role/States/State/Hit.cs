@@ -199,9 +199,7 @@ namespace Role.States.State
             {
                 // The knockback pushes away from the facing direction. Speed grows with the square
                 // root of the damage fraction and shrinks with the role's scale. For example, 25
-                // damage on 100 max HP gives sqrt(0.25) = 0.5 of the base speed. Damage / GetMaxHp
-                // uses whatever numeric types those members have, and if both are integers the
-                // fraction truncates to 0.
+                // damage on 100 max HP gives sqrt(0.25) = 0.5 of the base speed.
                 localPosition.x += Role.RoleUi.Direct * -(CommonConfig.roleAnimaHitSpeed *
                                                           Mathf.Sqrt(RoleStateData.DamageList[0].Damage /
                                                                      Role.GetMaxHp()) / Role.Config.scale * time);
