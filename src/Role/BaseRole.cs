@@ -171,10 +171,10 @@ namespace Role
         {
             OnRound1(null, null, 0);
             Debug.Log("该"+RoleIndex+"行动了!!!");
-            BaseBuff bufff = BuffControl.GetXuli();
-            if (bufff != null)
+            BaseBuff xuli = BuffControl.GetXuli();
+            if (xuli != null)
             {
-                bufff.IsXuli = true;
+                xuli.IsXuli = true;
             }
         }
 
@@ -770,16 +770,16 @@ namespace Role
         public virtual void OnDead(BaseRole role,float lv = 0,float damageEx = 0)
         {
             role?.OnKill1(this,role,damageEx);
-            foreach (var role1 in GetFriendsNotMe())
+            foreach (var friend in GetFriendsNotMe())
             {
-                role1.Value.OnKill2(this,role,damageEx);
+                friend.Value.OnKill2(this,role,damageEx);
             }
 
             OnSkillDead(role,damageEx);
             Debug.Log(RoleIndex+"......is dead!!!");
             IsDead = true;
         }
-        public void OnAttackEx(SkillData mode,BaseRole ttt,float damageEx)
+        public void OnAttackEx(SkillData mode,BaseRole presetTarget,float damageEx)
         {
             if (mode == null) return;
 
@@ -798,7 +798,7 @@ namespace Role
                 return; 
             }
             Debug.Log(RoleIndex+"发动攻击" + mode.Des_name);
-            BaseRole target = ttt;
+            BaseRole target = presetTarget;
             if(target == null)
             {
                 target = GetAttTarget(mode.Target);
@@ -952,7 +952,7 @@ namespace Role
             BuffControl.AddBuff(data.Xiaoguo1.buff2, role);
         }
 
-        public void OnDamage(BaseRole role,string damageStr,StateData stateData, int time,float damagePer,bool isAtt,float damageEx)
+        public void OnDamage(BaseRole role,string damageStr,StateData stateData, int hitIndex,float damagePer,bool isAtt,float damageEx)
         {
             if (damageStr.Equals("none")) return;
             var damageData = JsonDataMgr.GetDamageDataByName(damageStr);
@@ -987,7 +987,7 @@ namespace Role
             // role's "hit" hooks with the final value.
             role.OnCastDamaging(damage_type,this, role, damageEx);
             OnCastHitting(damage_type, this, role, damageEx);
-            float damage = GetDamage(role, damageData.Damage1, time, damagePer, isAtt,stateData,damageEx);
+            float damage = GetDamage(role, damageData.Damage1, hitIndex, damagePer, isAtt,stateData,damageEx);
             if (DealDamage(role, damage,true))
             {
                 StateData.SetDamage(stateData,RoleUi.dropHp, DropHpType.dead,"dead",damage);
@@ -1039,7 +1039,7 @@ namespace Role
         /// factor. The extra term and the repeat falloff are then applied, and after that the type
         /// handler for this target.
         /// </summary>
-        public float GetDamage(BaseRole role,Damage config2,int time,float damagePer,bool isAtt, StateData stateData = null, float damageEx = 0)
+        public float GetDamage(BaseRole role,Damage config2,int hitIndex,float damagePer,bool isAtt, StateData stateData = null, float damageEx = 0)
         {
             if (role == null)
             {
@@ -1060,7 +1060,7 @@ namespace Role
             // Falloff across targets of one hit. Example: Damage_per 0.8 gives full damage at
             // index 0, 0.8 at index 1 and 0.64 at index 2. Outside "chain" scopes the index is
             // held at 1, so every target after the first takes 0.8.
-            damage*= Mathf.Pow(damagePer, time);
+            damage*= Mathf.Pow(damagePer, hitIndex);
             string damage_type = config2.Damage_type;
             //攻击方攻击转魔法
             var sp = role.SkillControl.SpecialControl.Getp2m();
@@ -1779,7 +1779,7 @@ namespace Role
                 targets.Add(buff.Target);
             }
             
-            int timer2 = 0;
+            int hitIndex = 0;
             var list = new List<StateData>();
             StateControl.AddStateList(new RoleStateData(StateType.att, list, data.Xiaoguo1.Animator));
 
@@ -1793,15 +1793,15 @@ namespace Role
                 StateData stateData = new StateData(this, role);
                 list.Add(stateData);
                 role.OnEffect(skill,this, data, 0,damageEx,false);
-                role.OnDamage(this, config1.Damage, stateData, timer2, config.Damage_per, true, damageEx);
+                role.OnDamage(this, config1.Damage, stateData, hitIndex, config.Damage_per, true, damageEx);
                 role.OnBuff(this, data);
                 role.ByCastAtt(this, role, damageEx);
                 OnCastAtt(this, role, damageEx);
-                timer2++;
+                hitIndex++;
                 //只有一个目标时，受多次伤害处理
-                if (timer2 > 1 && config.Target_scope.IndexOf("chain", System.StringComparison.Ordinal) == -1)
+                if (hitIndex > 1 && config.Target_scope.IndexOf("chain", System.StringComparison.Ordinal) == -1)
                 {
-                    timer2 = 1;
+                    hitIndex = 1;
                 }
             }
             
@@ -1823,7 +1823,7 @@ namespace Role
             Xiaoguo config1 = data.Xiaoguo1;
             List<BaseRole> targets = OnAttackingTargets(config, data, target, isHeroPos);
 
-            int timer2 = 0;
+            int hitIndex = 0;
             string damageString = config1.Damage;
             var list = new List<StateData>();
             StateControl.AddStateList(new RoleStateData(StateType.att, list, data.Xiaoguo1.Animator));
@@ -1842,9 +1842,9 @@ namespace Role
                     StateData stateData = new StateData(this, role);
                     list.Add(stateData);
                     role.OnEffect(skill,this, data, pos,damageEx,isHeroPos);
-                    role.OnDamage(this, damageString, stateData, timer2, config.Damage_per, false, damageEx);
+                    role.OnDamage(this, damageString, stateData, hitIndex, config.Damage_per, false, damageEx);
                     role.OnBuff(this, data);
-                    timer2++;
+                    hitIndex++;
                 }
             }
 
@@ -2676,10 +2676,10 @@ namespace Role
             {
                 ls = 1;
             }
-            float ddd = ls * value;
-            if (ddd > 1)
+            float stolen = ls * value;
+            if (stolen > 1)
             {
-                AddHp(ddd);
+                AddHp(stolen);
                 return true;
             }
 
