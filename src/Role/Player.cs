@@ -259,19 +259,19 @@ namespace Role
             }
             // Any camp other than the exact "Hero group" string is treated as the enemy side.
             Dictionary<int, BaseRole> group = camp.Equals("Hero group") ? this.GetFriends() : this.GetEnemys();
-            int h = Convert.ToInt32(pos);
-            bool f = camp.Equals("Hero group");
+            int targetPos = Convert.ToInt32(pos);
+            bool isHeroPos = camp.Equals("Hero group");
 
             foreach (KeyValuePair<int, BaseRole> kv in group)
             {
                 BaseRole role = kv.Value;
-                if (role.Pos == h)
+                if (role.Pos == targetPos)
                 {
-                    skill.OnSkill(kv.Value, h, f);
+                    skill.OnSkill(kv.Value, targetPos, isHeroPos);
                     return;
                 }
             }
-            skill.OnSkill(null, h, f);
+            skill.OnSkill(null, targetPos, isHeroPos);
         }
 
         public void OnSkill(int index)
