@@ -2360,13 +2360,13 @@ namespace Role
                 return false;
             }
 
-            bool canCost = CanCost(costData);
-            if (!canCost)
+            bool cannotCost = CannotCost(costData);
+            if (!cannotCost)
             {
                 this.Cost(costData);
             }
 
-            return canCost;
+            return cannotCost;
         }
         /// <summary>
         /// Parts are paid in order. A shortfall in any part ends payment, and the parts before it
@@ -2448,7 +2448,7 @@ namespace Role
         /// Returns true when at least one requirement is not met. A cost field of zero or less is
         /// never checked.
         /// </summary>
-        public bool CanCost(CostData cost)
+        public bool CannotCost(CostData cost)
         {
             bool isError = false;
             if (cost.Hp_cur > 0 && GetCurHp() < cost.Hp_cur)
