@@ -31,15 +31,15 @@ namespace UI
 
 		private void Awake()
 		{
-			icon = ((Component)base.transform.Find("bg").Find("Image").Find("Image"))
+			icon = transform.Find("bg").Find("Image").Find("Image")
 				.GetComponent<Image>();
-			close = ((Component)base.transform.Find("close")).GetComponent<Button>();
-			((UnityEvent)enter.onClick).AddListener(OnEnter);
-			((UnityEvent)close.onClick).AddListener(OnClose);
-			((UnityEvent)((Component)base.transform).GetComponent<Button>().onClick).AddListener(OnEnter);
-			levelUi = ((Component)base.transform.Find("rolebg").Find("level").Find("Text"))
+			close = transform.Find("close").GetComponent<Button>();
+			enter.onClick.AddListener(OnEnter);
+			close.onClick.AddListener(OnClose);
+			transform.GetComponent<Button>().onClick.AddListener(OnEnter);
+			levelUi = transform.Find("rolebg").Find("level").Find("Text")
 				.GetComponent<Text>();
-			((UnityEvent)((Component)base.transform.Find("change")).GetComponent<Button>().onClick).AddListener(Scene.MainScene.GetMe().AdBoss);
+			transform.Find("change").GetComponent<Button>().onClick.AddListener(Scene.MainScene.GetMe().AdBoss);
 		}
 
 		/// <summary>
@@ -57,14 +57,14 @@ namespace UI
 				icon.sprite = sprite;
 			}
 			des.text = scene.des;
-			((Component)((Component)enter).transform.Find("tili")).GetComponent<Text>().text = "x" + _sceneGameData.cost;
-			((Component)((Component)enter).transform.Find("Text")).GetComponent<Text>().text = _sceneGameData.Button_text;
+			enter.transform.Find("tili").GetComponent<Text>().text = "x" + _sceneGameData.cost;
+			enter.transform.Find("Text").GetComponent<Text>().text = _sceneGameData.Button_text;
 			GetEventByType(scene);
 			// When canClose is 0 the close button is hidden; otherwise it is left in whatever
 			// state the prefab gave it.
 			if (_sceneGameData.canClose == 0)
 			{
-				((Component)close).gameObject.SetActive(value: false);
+				close.gameObject.SetActive(false);
 			}
 		}
 
@@ -75,13 +75,13 @@ namespace UI
 		/// </summary>
 		public void GetEventByType(SceneGameData scene)
 		{
-			Transform roleBg = base.transform.Find("rolebg");
-			((Component)roleBg).gameObject.SetActive(value: false);
-			Image roleImage = ((Component)roleBg.Find("Image").Find("Image")).GetComponent<Image>();
+			Transform roleBg = transform.Find("rolebg");
+			roleBg.gameObject.SetActive(false);
+			Image roleImage = roleBg.Find("Image").Find("Image").GetComponent<Image>();
 			Transform eliteTag = roleBg.Find("tag1");
 			Transform bossTag = roleBg.Find("tag2");
-			((Component)eliteTag).gameObject.SetActive(value: false);
-			((Component)bossTag).gameObject.SetActive(value: false);
+			eliteTag.gameObject.SetActive(false);
+			bossTag.gameObject.SetActive(false);
 			string type = _sceneGameData.type;
 			// Difficulty 1 or below adds nothing. For example, difficulty 3 adds 2, so a level 5
 			// player meets common level 7, elite 8 and boss 9.
@@ -90,14 +90,14 @@ namespace UI
 			if (type.IndexOf("common_", StringComparison.Ordinal) > -1)
 			{
 				_type = SceneType.common;
-				((Component)roleBg).gameObject.SetActive(value: true);
+				roleBg.gameObject.SetActive(true);
 				Texture2D texture = Resources.Load("Image/" + scene.icon) as Texture2D;
 				if (texture != null)
 				{
 					Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
 					roleImage.sprite = sprite;
 				}
-				((Component)base.transform.Find("bg")).gameObject.SetActive(value: false);
+				transform.Find("bg").gameObject.SetActive(false);
 				// A level of 0 means unset. The computed level is written back into the shared
 				// scene data, so it stays fixed after the first display.
 				if (scene.monsterLevel == 0)
@@ -109,15 +109,15 @@ namespace UI
 			else if (type.IndexOf("elite_", StringComparison.Ordinal) > -1)
 			{
 				_type = SceneType.elite;
-				((Component)roleBg).gameObject.SetActive(value: true);
+				roleBg.gameObject.SetActive(true);
 				Texture2D texture = Resources.Load("Image/" + scene.icon) as Texture2D;
 				if (texture != null)
 				{
 					Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
 					roleImage.sprite = sprite;
 				}
-				((Component)eliteTag).gameObject.SetActive(value: true);
-				((Component)base.transform.Find("bg")).gameObject.SetActive(value: false);
+				eliteTag.gameObject.SetActive(true);
+				transform.Find("bg").gameObject.SetActive(false);
 				if (scene.monsterLevel == 0)
 				{
 					scene.monsterLevel = baseLevel + 1;
@@ -127,34 +127,34 @@ namespace UI
 			else if (type.IndexOf("boss_", StringComparison.Ordinal) > -1)
 			{
 				_type = SceneType.boss;
-				((Component)roleBg).gameObject.SetActive(value: true);
+				roleBg.gameObject.SetActive(true);
 				Texture2D texture = Resources.Load("Image/" + scene.icon) as Texture2D;
 				if (texture != null)
 				{
 					Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
 					roleImage.sprite = sprite;
 				}
-				((Component)bossTag).gameObject.SetActive(value: true);
-				((Component)base.transform.Find("bg")).gameObject.SetActive(value: false);
+				bossTag.gameObject.SetActive(true);
+				transform.Find("bg").gameObject.SetActive(false);
 				if (scene.monsterLevel == 0)
 				{
 					scene.monsterLevel = baseLevel + 2;
 				}
 				levelUi.text = "" + scene.monsterLevel + "";
-				((Component)base.transform.Find("change")).gameObject.SetActive(FileMgr.GameData.SceneData.boss == 0);
+				transform.Find("change").gameObject.SetActive(FileMgr.GameData.SceneData.boss == 0);
 			}
 			else if (type.IndexOf("special_", StringComparison.Ordinal) > -1)
 			{
 				_type = SceneType.special;
-				((Component)roleBg).gameObject.SetActive(value: true);
+				roleBg.gameObject.SetActive(true);
 				Texture2D texture = Resources.Load("Image/" + scene.icon) as Texture2D;
 				if (texture != null)
 				{
 					Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
 					roleImage.sprite = sprite;
 				}
-				((Component)bossTag).gameObject.SetActive(value: true);
-				((Component)base.transform.Find("bg")).gameObject.SetActive(value: false);
+				bossTag.gameObject.SetActive(true);
+				transform.Find("bg").gameObject.SetActive(false);
 				if (scene.monsterLevel == 0)
 				{
 					scene.monsterLevel = baseLevel + 2;

@@ -52,20 +52,20 @@ namespace UI
 		private void Awake()
 		{
 			_instance = this;
-			Transform center = base.transform.Find("center");
-			((UnityEvent)((Component)center.Find("leave")).GetComponent<Button>().onClick).AddListener(OnExit);
+			Transform center = transform.Find("center");
+			center.Find("leave").GetComponent<Button>().onClick.AddListener(OnExit);
 			Transform cardPanel = center.Find("card");
 			cards = cardPanel;
-			((UnityEvent)((Component)cardPanel.Find("buy")).GetComponent<Button>().onClick).AddListener(OnCardBuy);
-			((UnityEvent)((Component)cardPanel.Find("sell")).GetComponent<Button>().onClick).AddListener(OnCardSell);
+			cardPanel.Find("buy").GetComponent<Button>().onClick.AddListener(OnCardBuy);
+			cardPanel.Find("sell").GetComponent<Button>().onClick.AddListener(OnCardSell);
 			Transform weaponPanel = center.Find("weapon");
 			equips = weaponPanel;
-			((UnityEvent)((Component)weaponPanel.Find("buy")).GetComponent<Button>().onClick).AddListener(OnEquipBuy);
-			((UnityEvent)((Component)weaponPanel.Find("sell")).GetComponent<Button>().onClick).AddListener(OnEquipSell);
+			weaponPanel.Find("buy").GetComponent<Button>().onClick.AddListener(OnEquipBuy);
+			weaponPanel.Find("sell").GetComponent<Button>().onClick.AddListener(OnEquipSell);
 			Transform medicPanel = center.Find("medic");
 			medics = medicPanel;
-			((UnityEvent)((Component)medicPanel.Find("buy")).GetComponent<Button>().onClick).AddListener(OnMedicBuy);
-			((UnityEvent)((Component)center.Find("renew")).GetComponent<Button>().onClick).AddListener(OnRefresh);
+			medicPanel.Find("buy").GetComponent<Button>().onClick.AddListener(OnMedicBuy);
+			center.Find("renew").GetComponent<Button>().onClick.AddListener(OnRefresh);
 		}
 
 		/// <summary>
@@ -76,12 +76,12 @@ namespace UI
 			_sceneGameData = data;
 			_data = JsonDataMgr.GetShopConfigByName(data.type);
 			UpdateUi();
-			((Component)base.transform.Find("center").Find("renew").Find("tili").Find("Text")).GetComponent<Text>().text = _data.Renew_cost.ToString();
+			transform.Find("center").Find("renew").Find("tili").Find("Text").GetComponent<Text>().text = _data.Renew_cost.ToString();
 		}
 
 		public void UpdateGold()
 		{
-			((Component)base.transform.Find("center").Find("price").Find("Text")).GetComponent<Text>().text = FileMgr.GetGoldStr();
+			transform.Find("center").Find("price").Find("Text").GetComponent<Text>().text = FileMgr.GetGoldStr();
 		}
 
 		private void UpdateUi()
@@ -98,7 +98,7 @@ namespace UI
 			{
 				return;
 			}
-			string id = ((Component)selectCard).GetComponent<SkillIndex>().id;
+			string id = selectCard.GetComponent<SkillIndex>().id;
 			if (id.IndexOf("card_", StringComparison.Ordinal) != -1)
 			{
 				// The number after the prefix is the slot index set by UpdateCard, for example
@@ -123,12 +123,12 @@ namespace UI
 							Transform effect = selectCard.Find("Texiao");
 							if (effect != null)
 							{
-								((Component)effect).gameObject.SetActive(value: false);
+								effect.gameObject.SetActive(false);
 							}
 							// Gold is deducted by adding a negative price.
 							float price = -cardDataBySkillName.price;
 							FileMgr.AddGold(ref price);
-							((Component)selectCard.parent).gameObject.SetActive(value: false);
+							selectCard.parent.gameObject.SetActive(false);
 							selectCard = null;
 							UpdateGold();
 							Scene.MainScene.GetMe().UpdateUi();
@@ -149,7 +149,7 @@ namespace UI
 			{
 				return;
 			}
-			string id = ((Component)selectCard).GetComponent<SkillIndex>().id;
+			string id = selectCard.GetComponent<SkillIndex>().id;
 			if (id.IndexOf("equip_", StringComparison.Ordinal) != -1)
 			{
 				int index = Convert.ToInt32(id.Replace("equip_", ""));
@@ -169,11 +169,11 @@ namespace UI
 							Transform effect = selectCard.Find("Texiao");
 							if (effect != null)
 							{
-								((Component)effect).gameObject.SetActive(value: false);
+								effect.gameObject.SetActive(false);
 							}
 							float price = -data.price;
 							FileMgr.AddGold(ref price);
-							((Component)selectCard.parent).gameObject.SetActive(value: false);
+							selectCard.parent.gameObject.SetActive(false);
 							selectCard = null;
 							UpdateGold();
 							Scene.MainScene.GetMe().UpdateUi();
@@ -194,7 +194,7 @@ namespace UI
 			{
 				return;
 			}
-			string id = ((Component)selectCard).GetComponent<SkillIndex>().id;
+			string id = selectCard.GetComponent<SkillIndex>().id;
 			if (id.IndexOf("medic_", StringComparison.Ordinal) != -1)
 			{
 				int index = Convert.ToInt32(id.Replace("medic_", ""));
@@ -212,12 +212,12 @@ namespace UI
 						Transform effect = selectCard.Find("Texiao");
 						if (effect != null)
 						{
-							((Component)effect).gameObject.SetActive(value: false);
+							effect.gameObject.SetActive(false);
 						}
 						float price = -data.Price;
 						FileMgr.AddGold(ref price);
 						FileMgr.AddMedic(data);
-						((Component)selectCard.parent).gameObject.SetActive(value: false);
+						selectCard.parent.gameObject.SetActive(false);
 						selectCard = null;
 						UpdateGold();
 						Scene.MainScene.GetMe().UpdateUi();
@@ -276,7 +276,7 @@ namespace UI
 					Transform oldEffect = selectCard.Find("Texiao");
 					if (oldEffect != null)
 					{
-						((Component)oldEffect).gameObject.SetActive(value: false);
+						oldEffect.gameObject.SetActive(false);
 					}
 				}
 				selectCard = card;
@@ -284,7 +284,7 @@ namespace UI
 			Transform effect = card.Find("Texiao");
 			if (effect != null)
 			{
-				((Component)effect).gameObject.SetActive(active);
+				effect.gameObject.SetActive(active);
 			}
 		}
 
@@ -297,25 +297,25 @@ namespace UI
 			SkillData skillData = _cardsData[num];
 			if (skillData == null)
 			{
-				((Component)skill.parent).gameObject.SetActive(value: false);
+				skill.parent.gameObject.SetActive(false);
 				return;
 			}
-			((Component)skill.parent).gameObject.SetActive(value: true);
+			skill.parent.gameObject.SetActive(true);
 			// The helper components are added only once per slot and are reused on later rolls.
-			if (((Component)skill).GetComponent<SelectUI>() == null)
+			if (skill.GetComponent<SelectUI>() == null)
 			{
-				((Component)skill).gameObject.AddComponent<SelectUI>();
-				((Component)skill).gameObject.AddComponent<SkillIndex>();
+				skill.gameObject.AddComponent<SelectUI>();
+				skill.gameObject.AddComponent<SkillIndex>();
 			}
-			((Component)skill).GetComponent<SkillIndex>().id = "card_" + num;
-			((Component)skill).GetComponent<Card1UI>().UpdateUi(new BackCard
+			skill.GetComponent<SkillIndex>().id = "card_" + num;
+			skill.GetComponent<Card1UI>().UpdateUi(new BackCard
 			{
 				SkillData = skillData
 			});
 			// This lookup throws if the card has no matching card data, and OnCardBuy depends on
 			// the same lookup.
 			CardData cardDataBySkillName = JsonDataMgr.GetCardDataBySkillName(skillData.Number);
-			((Component)slot.Find("price").Find("Text")).GetComponent<Text>().text = cardDataBySkillName.price.ToString();
+			slot.Find("price").Find("Text").GetComponent<Text>().text = cardDataBySkillName.price.ToString();
 		}
 
 		private void InitEquips()
@@ -334,18 +334,18 @@ namespace UI
 			EquipProperty equipProperty = _equipsData[num];
 			if (equipProperty == null)
 			{
-				((Component)weapon.parent).gameObject.SetActive(value: false);
+				weapon.parent.gameObject.SetActive(false);
 				return;
 			}
-			((Component)weapon.parent).gameObject.SetActive(value: true);
-			if (((Component)weapon).GetComponent<SelectUI>() == null)
+			weapon.parent.gameObject.SetActive(true);
+			if (weapon.GetComponent<SelectUI>() == null)
 			{
-				((Component)weapon).gameObject.AddComponent<SelectUI>();
-				((Component)weapon).gameObject.AddComponent<SkillIndex>();
+				weapon.gameObject.AddComponent<SelectUI>();
+				weapon.gameObject.AddComponent<SkillIndex>();
 			}
-			((Component)weapon).GetComponent<SkillIndex>().id = "equip_" + num;
-			((Component)weapon).GetComponent<Weapon1UI>().UpdateUi(equipProperty);
-			((Component)slot.Find("price").Find("Text")).GetComponent<Text>().text = equipProperty.price.ToString(CultureInfo.InvariantCulture);
+			weapon.GetComponent<SkillIndex>().id = "equip_" + num;
+			weapon.GetComponent<Weapon1UI>().UpdateUi(equipProperty);
+			slot.Find("price").Find("Text").GetComponent<Text>().text = equipProperty.price.ToString(CultureInfo.InvariantCulture);
 		}
 
 		private void InitMedics()
@@ -365,25 +365,25 @@ namespace UI
 			MedicProperty medicProperty = _medicDatas[num];
 			if (medicProperty == null)
 			{
-				((Component)medicButton.parent).gameObject.SetActive(value: false);
+				medicButton.parent.gameObject.SetActive(false);
 				return;
 			}
-			((Component)medicButton.parent).gameObject.SetActive(value: true);
+			medicButton.parent.gameObject.SetActive(true);
 			Texture2D texture2D = Resources.Load("Image/" + medicProperty.pic) as Texture2D;
 			if (texture2D != null)
 			{
 				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
-				((Component)medicButton.Find("Image")).GetComponent<Image>().sprite = sprite;
+				medicButton.Find("Image").GetComponent<Image>().sprite = sprite;
 			}
-			if (((Component)medicButton).gameObject.GetComponent<MedicUI>() == null)
+			if (medicButton.gameObject.GetComponent<MedicUI>() == null)
 			{
-				((Component)medicButton).gameObject.AddComponent<MedicUI>();
-				((Component)medicButton).gameObject.AddComponent<SelectUI>();
-				((Component)medicButton).gameObject.AddComponent<SkillIndex>();
+				medicButton.gameObject.AddComponent<MedicUI>();
+				medicButton.gameObject.AddComponent<SelectUI>();
+				medicButton.gameObject.AddComponent<SkillIndex>();
 			}
-			((Component)medicButton).GetComponent<SkillIndex>().id = "medic_" + num;
-			((Component)medicButton).GetComponent<MedicUI>().UpdateUi(medicProperty);
-			((Component)slot.Find("price").Find("Text")).GetComponent<Text>().text = medicProperty.Price.ToString(CultureInfo.InvariantCulture);
+			medicButton.GetComponent<SkillIndex>().id = "medic_" + num;
+			medicButton.GetComponent<MedicUI>().UpdateUi(medicProperty);
+			slot.Find("price").Find("Text").GetComponent<Text>().text = medicProperty.Price.ToString(CultureInfo.InvariantCulture);
 		}
 	}
 }
