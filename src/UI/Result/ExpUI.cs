@@ -17,15 +17,15 @@ namespace UI.Result
 
         public Slider slider;
         private static ExpUI _instance;
-        private bool _isWin;
+        private bool _isLogin;
 
         void Awake()
         {
             slider = this.transform.Find("center").Find("Slider").GetComponent<Slider>();
             this.transform.Find("center").Find("button").GetComponent<Button>().onClick.AddListener(() =>
             {
-                // The button follows the isLogin flag stored in _isWin, not the battle result.
-                if (!_isWin)
+                // The button follows the isLogin flag, not the battle result.
+                if (!_isLogin)
                 {
                     SceneMgr.MainScene(true);
                 }
@@ -49,7 +49,7 @@ namespace UI.Result
             }
 
             _instance = this;
-            _isWin = isLogin;
+            _isLogin = isLogin;
             float exp = 0;
 
             float gold = 0;
@@ -93,20 +93,20 @@ namespace UI.Result
             
             
             int lv = FileMgr.GameData.HeroData.level;
-            float eexp = FileMgr.GameData.CurGameRoundData.Exp;
+            float oldExp = FileMgr.GameData.CurGameRoundData.Exp;
 
             // Bar fraction is read before and after adding experience so the slider can animate
             // across level-ups.
             var cur = JsonDataMgr.GetLvDataByLevel(lv);
-            float per = eexp / cur.Exp;
+            float per = oldExp / cur.Exp;
             
 
             FileMgr.AddRoleExp(exp);
 
             var last = FileMgr.GameData.HeroData.level;
-            float aeexp = FileMgr.GameData.CurGameRoundData.Exp;
+            float newExp = FileMgr.GameData.CurGameRoundData.Exp;
             var cur2 = JsonDataMgr.GetLvDataByLevel(last);
-            float per2 = aeexp / cur2.Exp;
+            float per2 = newExp / cur2.Exp;
 
             slider.GetComponent<SliderUI>().Init(lv, last, per, per2);
 
