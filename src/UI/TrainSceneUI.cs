@@ -83,21 +83,21 @@ namespace UI
 
         private void OnButton1()
         {
-            var cost = FileMgr.GetTili();
-            var cost1 = _event.Choose1.Cost+this.cost1;
+            var tili = FileMgr.GetTili();
+            var price = _event.Choose1.Cost+cost1;
             // Unlike the shop restock, having exactly the price is enough here, and stamina can
             // drop to zero.
-            if (cost < cost1)
+            if (tili < price)
             {
                 SceneMgr.MessageBox3Ui("体力不足!");
                 return;
             }
-            FileMgr.SetTili(cost-cost1);
+            FileMgr.SetTili(tili-price);
             FileMgr.GameData.HeroData.EventProperty.Strength += _event.Choose1.Strength;
             SceneMgr.GetRewardUi("quality", "力量+" + _event.Choose1.Strength);
             // Each purchase raises this choice's later price by Cost_up. OnFresh writes it back to
             // the scene data and redraws the labels.
-            this.cost1 += _event.Choose1.Cost_up;
+            cost1 += _event.Choose1.Cost_up;
             OnFresh();
             MainScene.GetMe().UpdateUi();
         }
@@ -105,49 +105,49 @@ namespace UI
 
         private void OnButton2()
         {
-            var cost = FileMgr.GetTili();
-            var cost2 = _event.Choose2.Cost+this.cost2;
-            if (cost < cost2)
+            var tili = FileMgr.GetTili();
+            var price = _event.Choose2.Cost+cost2;
+            if (tili < price)
             {
                 SceneMgr.MessageBox3Ui("体力不足!");
                 return;
             }
-            FileMgr.SetTili(cost-cost2);
+            FileMgr.SetTili(tili-price);
             FileMgr.GameData.HeroData.EventProperty.Agility += _event.Choose2.Agility;
             SceneMgr.GetRewardUi("quality", "敏捷+" + _event.Choose2.Agility);
-            this.cost2 += _event.Choose2.Cost_up;
+            cost2 += _event.Choose2.Cost_up;
             OnFresh();
             MainScene.GetMe().UpdateUi();
         }
 
         private void OnButton3()
         {
-            var cost = FileMgr.GetTili();
-            var cost3 = _event.Choose3.Cost+this.cost3;
-            if (cost < cost3)
+            var tili = FileMgr.GetTili();
+            var price = _event.Choose3.Cost+cost3;
+            if (tili < price)
             {
                 SceneMgr.MessageBox3Ui("体力不足!");
                 return;
             }
-            FileMgr.SetTili(cost-cost3);
+            FileMgr.SetTili(tili-price);
             FileMgr.GameData.HeroData.EventProperty.Intellect += _event.Choose3.Intellect;
             SceneMgr.GetRewardUi("quality", "智力+" + _event.Choose3.Intellect);
-            this.cost3 += _event.Choose3.Cost_up;
+            cost3 += _event.Choose3.Cost_up;
             OnFresh();
             MainScene.GetMe().UpdateUi();
         }
 
         private void OnButton4()
         {
-            var cost = FileMgr.GetTili();
-            var cost4 = _event.Choose4.Cost+this.cost4;
-            if (cost < cost4)
+            var tili = FileMgr.GetTili();
+            var price = _event.Choose4.Cost+cost4;
+            if (tili < price)
             {
                 SceneMgr.MessageBox3Ui("体力不足!");
                 return;
             }
-            FileMgr.SetTili(cost-cost4);
-            this.cost4 += _event.Choose4.Cost_up;
+            FileMgr.SetTili(tili-price);
+            cost4 += _event.Choose4.Cost_up;
             //战斗
             SceneMgr.FightScene(new SceneGameData(_event.Choose4.Enemy_roll, _event.Choose4.Exp_per));
             OnFresh();
