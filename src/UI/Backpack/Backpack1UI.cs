@@ -391,22 +391,22 @@ namespace UI.Backpack
             List<EquipProperty> pack = FileMgr.GameData.BackpackData.equips;
             List<EquipProperty> pack2 = FileMgr.GameData.BackpackData.curEquips;
             //类型要判断
-            int type = Convert.ToInt32(weapon.equipProperty.type);
-            if (type == 1 || type == 2)
+            EquipType type = weapon.equipProperty.type;
+            if (type == EquipType.onehand || type == EquipType.twohand)
             {
                 if (index > 1)
                 {
                     return;
                 }
             }
-            else if (type == 3)
+            else if (type == EquipType.clothes)
             {
                 if (index != 2)
                 {
                     return;
                 }
             }
-            else if (type == 4)
+            else if (type == EquipType.ornament)
             {
                 if (index < 3)
                 {

@@ -23,8 +23,8 @@ namespace UI.Backpack
             cd = transform.Find("Button").Find("cd").GetComponent<Image>();
             cd.fillAmount = 0;
             texiao = transform.Find("light").gameObject;
-            // Only skills whose Skill_type is not 2 have a "Texiao2" ready glow.
-            if (data.SkillData.Skill_type != 2)
+            // Only skills whose Skill_type is not Weapon have a "Texiao2" ready glow.
+            if (data.SkillData.Skill_type != (int) Define.SKILL_TYPE.Weapon)
             {
                 texiao2 = transform.Find("Texiao2").gameObject;
             }
