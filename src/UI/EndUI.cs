@@ -56,8 +56,7 @@ namespace UI
             sb.AppendLine();
             sb.AppendLine("奖励经验值   +" + Exp);
             sb.AppendLine();
-            var str = sb.ToString();
-            text.text = str;
+            text.text = sb.ToString();
             UpdateExp();
             // num limits how many card-unlock screens OnEnd may chain before it returns to login.
             // It must be read before the hero data is cleared below.
@@ -69,18 +68,17 @@ namespace UI
         }
         void UpdateExp()
         {
-            var exp = Exp;
             var level1 = FileMgr.GameData.PlayerData.Level;
             var exp1 = FileMgr.GameData.PlayerData.Exp;
             var giftLevelData = JsonDataMgr.GetGiftLevelDataByName(level1);
             // Progress toward the next level before the award, as a fraction of that level's
             // requirement.
-            var slider1 = (float)exp1 / (float)giftLevelData.Exp;
-            FileMgr.AddPlayerExp(exp);
+            var slider1 = exp1 / (float)giftLevelData.Exp;
+            FileMgr.AddPlayerExp(Exp);
             var level2 = FileMgr.GameData.PlayerData.Level;
             var exp2 = FileMgr.GameData.PlayerData.Exp;
             giftLevelData = JsonDataMgr.GetGiftLevelDataByName(level2);
-            var slider2 = (float)exp2 / (float)giftLevelData.Exp;
+            var slider2 = exp2 / (float)giftLevelData.Exp;
             // The slider animates from the old level and fraction to the new ones.
             slider.GetComponent<SliderUI>().Init(level1, level2, slider1, slider2);
         }

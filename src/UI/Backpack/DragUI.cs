@@ -80,12 +80,11 @@ namespace UI.Backpack
             {
                 Backpack1UI.GetMe().back.SetAsFirstSibling();
             }
-            var tf = transform;
             // A zero _oldPos means BeginDrag never recorded a position, so the item is not snapped
             // back.
             if (_oldPos != Vector3.zero)
             {
-                tf.position = _oldPos;
+                transform.position = _oldPos;
             }
             Card1UI card = transform.GetComponent<Card1UI>();
             if (card != null)//技能可以置顶
@@ -111,7 +110,7 @@ namespace UI.Backpack
             }
             var role = Game.RoleMgr.GetMe().Target;
             
-            string skillName = tf.parent.name;
+            string skillName = transform.parent.name;
             if (skillName.IndexOf("skill bg", System.StringComparison.Ordinal) < 0)
             {
                 return;
@@ -141,10 +140,9 @@ namespace UI.Backpack
             {
                 Backpack1UI.GetMe().back.SetAsFirstSibling();
             }
-            var tf = transform;
             if (_oldPos != Vector3.zero)
             {
-                tf.position = _oldPos;
+                transform.position = _oldPos;
             }
             Card1UI card = transform.GetComponent<Card1UI>();
             if (card != null)//技能可以置顶

@@ -73,10 +73,9 @@ namespace UI.Result
 
         public void Init(MonsterGroupData monsterGroupData)
         {
-            string str = monsterGroupData.Card_roll;
             // Extra cards from saved data are added to the monster group's base card count.
             int add = FileMgr.GetCardCountEx();
-            List<SkillData> list =  DropMgr.GetFightDropCardList(str, monsterGroupData.Card_num+add);
+            List<SkillData> list =  DropMgr.GetFightDropCardList(monsterGroupData.Card_roll, monsterGroupData.Card_num+add);
             InitCards(list);
         }
         

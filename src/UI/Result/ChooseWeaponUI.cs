@@ -62,10 +62,9 @@ namespace UI.Result
 
         public void Init(MonsterGroupData monsterGroupData)
         {
-            string str = monsterGroupData.Weapon_roll;
             // Drop count is rolled from the group's weighted map before picking items.
             int num = DropMgr.GetRandomNumByMap(monsterGroupData.Weapon_num);
-            List<EquipProperty> list =  DropMgr.GetFightDropEquipList(str, num, monsterGroupData.weapon_level);
+            List<EquipProperty> list =  DropMgr.GetFightDropEquipList(monsterGroupData.Weapon_roll, num, monsterGroupData.weapon_level);
             InitCards(list);
         }
 
