@@ -70,8 +70,8 @@ namespace UI
         public void UpdateCardsData()
         {
             tip.gameObject.SetActive(false);
-            List<CardData> x = JsonDataMgr.SkillConfig.card_config;
-            List<CardData> y = new List<CardData>();
+            List<CardData> all = JsonDataMgr.SkillConfig.card_config;
+            List<CardData> matched = new List<CardData>();
             List<int> selectTypes = new List<int>();
             for (int i = 0; i < _typesNum; i++)
             {
@@ -85,11 +85,11 @@ namespace UI
             if (selectTypes.Count == 0)
             {
                 // With no filters, the shared config list is used directly, not a copy.
-                _cardsData = x;
+                _cardsData = all;
             }
             else
             {
-                foreach (var cardData in x)
+                foreach (var cardData in all)
                 {
                     var dic = cardData.Tag;
                     List<string> keyList = new List<string>(dic.Keys);
@@ -110,11 +110,11 @@ namespace UI
 
                     if (valid)
                     {
-                        y.Add(cardData);
+                        matched.Add(cardData);
                     }
                 }
-                _cardsData = y;
-                if (y.Count == 0)
+                _cardsData = matched;
+                if (matched.Count == 0)
                 {
                     tip.gameObject.SetActive(true);
                 }
@@ -197,12 +197,12 @@ namespace UI
             // These listeners are added on every call and never removed, so calling InitToggles
             // again would stack duplicate handlers.
             toggle1Component.onValueChanged.AddListener((value) => { OnToggleClick(toggle1Component, value); });
-            var text = JsonDataMgr.SkillConfig.card_tag;
+            var tags = JsonDataMgr.SkillConfig.card_tag;
             Transform label = toggle1.Find("Label");
             if (label != null)
             {
-                var text1 = text[num];
-                label.GetComponent<Text>().text = text1.Des;
+                var tagData = tags[num];
+                label.GetComponent<Text>().text = tagData.Des;
             }
         }
         

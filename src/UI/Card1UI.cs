@@ -78,10 +78,10 @@ namespace UI
             des.text = skill.Des;
             tittle.text = CommonConfig.CardTittleFont(skill.Des_name, skill.Level) + CommonConfig.CardTittleRareFont(skill.Level);
             type.text = skill.Des_type;
-            var card2D1 = Resources.Load("Ui/" + GetTypeBg(skill.Skill_type)) as Texture2D;
-            if (card2D1 != null)
+            var typeTex = Resources.Load("Ui/" + GetTypeBg(skill.Skill_type)) as Texture2D;
+            if (typeTex != null)
             {
-                var s = Sprite.Create(card2D1, new Rect(0, 0, card2D1.width, card2D1.height), Vector2.zero);
+                var s = Sprite.Create(typeTex, new Rect(0, 0, typeTex.width, typeTex.height), Vector2.zero);
                 typebg.sprite = s;
             }
             // Rarity sets the highlight colour and the two background images; with no entry for
@@ -90,15 +90,15 @@ namespace UI
             if (data != null)
             {
                 transform.Find("Texiao").GetComponent<Image>().color = new Color(data.R,data.G,data.B);
-                var card2D2 = Resources.Load("Ui/" + data.Bg1) as Texture2D;
+                var bg1Tex = Resources.Load("Ui/" + data.Bg1) as Texture2D;
                 var img = transform.Find("Button").Find("cardbg").GetComponent<Image>();
-                if (img != null && card2D2 != null)
+                if (img != null && bg1Tex != null)
                 {
-                    img.sprite = Sprite.Create(card2D2, new Rect(0, 0, card2D2.width, card2D2.height), Vector2.zero);
+                    img.sprite = Sprite.Create(bg1Tex, new Rect(0, 0, bg1Tex.width, bg1Tex.height), Vector2.zero);
                 }
-                var card2D3 = Resources.Load("Ui/" + data.Bg2) as Texture2D;
+                var bg2Tex = Resources.Load("Ui/" + data.Bg2) as Texture2D;
                 var renderer = transform.Find("Button").Find("carddes").GetComponent<Image>();
-                renderer.sprite = Sprite.Create(card2D3, new Rect(0, 0, card2D3.width, card2D3.height), Vector2.zero);
+                renderer.sprite = Sprite.Create(bg2Tex, new Rect(0, 0, bg2Tex.width, bg2Tex.height), Vector2.zero);
             }
             transform.Find("Button").Find("cd").gameObject.SetActive(false);
             transform.Find("Button").Find("lock").gameObject.SetActive(false);

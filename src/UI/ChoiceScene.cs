@@ -73,7 +73,7 @@ namespace UI
         public void UpdateGift()
         {
             var giftImage = btn1.transform.Find("Image").gameObject;
-            var gold = FileMgr.GameData.PlayerData.Level;
+            var points = FileMgr.GameData.PlayerData.Level;
             // Expects gift keys "gift1" to "gift8" to exist both in the gift config and in the
             // saved gifts dictionary; a missing key throws here.
             for (var i = 1; i <= 8; i++)
@@ -81,9 +81,9 @@ namespace UI
                 var key = "gift" + i;
                 var gift = JsonDataMgr.GetGiftDataByName(key);
                 var num = FileMgr.GameData.GameGiftData.gifts[key];
-                gold -= gift.Cost * num;
+                points -= gift.Cost * num;
             }
-            giftImage.SetActive(gold > 0);
+            giftImage.SetActive(points > 0);
         }
 
         private void Init()

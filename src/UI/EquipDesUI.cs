@@ -25,15 +25,15 @@ namespace UI
             {
                 // Both hand slots are shown for one-handed and two-handed items alike. An item
                 // that is already worn is not compared against itself.
-                EquipProperty hand0 = equipsToShow[1];
-                if (hand0 != null && equipProperty != hand0)
-                {
-                    Game.SceneMgr.EquipDesUi2(list, hand0,true,false);
-                }
-                EquipProperty hand1 = equipsToShow[0];
+                EquipProperty hand1 = equipsToShow[1];
                 if (hand1 != null && equipProperty != hand1)
                 {
-                    Game.SceneMgr.EquipDesUi2(list, hand1, true, false);
+                    Game.SceneMgr.EquipDesUi2(list, hand1,true,false);
+                }
+                EquipProperty hand0 = equipsToShow[0];
+                if (hand0 != null && equipProperty != hand0)
+                {
+                    Game.SceneMgr.EquipDesUi2(list, hand0, true, false);
                 }
             }
             else if (equipProperty.type == EquipType.clothes)

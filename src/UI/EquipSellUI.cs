@@ -89,13 +89,13 @@ namespace UI
                 selectEquips.Add(skillIndex.index, card);
             }
             float price = 0f;
-            var equipUi = transform.Find("center").Find("weapon pack bg");
+            var packBg = transform.Find("center").Find("weapon pack bg");
             var page = 0;
-            foreach (Transform cloth in equipUi)
+            foreach (Transform p in packBg)
             {
                 // Page 0 is the child named "Image", and page k is named "Image (k)". One page is
                 // visited per child of the container.
-                foreach (Transform item in (page == 0 ? equipUi.Find("Image") : equipUi.Find("Image (" + page +")")))
+                foreach (Transform item in (page == 0 ? packBg.Find("Image") : packBg.Find("Image (" + page +")")))
                 {
                     var image = item.Find("Texiao");
                     image.gameObject.SetActive(false);
@@ -119,7 +119,7 @@ namespace UI
             var cardTrans = transform.Find("center").Find("weapon pack bg");
             transform.Find("center").Find("Price").GetComponent<Text>().text = "0";
             int page = 0;
-            foreach (Transform cloth in cardTrans)
+            foreach (Transform p in cardTrans)
             {
                 // The cards from the previous pass are removed, then rebuilt from the backpack.
                 foreach (Transform item in (page == 0 ? cardTrans.Find("Image") : cardTrans.Find("Image (" + page + ")")))

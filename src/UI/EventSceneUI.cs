@@ -363,15 +363,15 @@ namespace UI
                     Game.SceneMgr.GetRewardUi("weapon",null, DeadReasultUi, null, null, weaponList);
                     break;
                 case "Weapon_roll":
-                    var weaponList1 = DropMgr.GetWeaponList(str, (int)num);
+                    var rolledWeapons = DropMgr.GetWeaponList(str, (int)num);
                     // If the roll drops nothing, no popup opens and the event stays as it is.
-                    if (weaponList1.Count == 0)
+                    if (rolledWeapons.Count == 0)
                         break;
-                    foreach (var weapon in weaponList1)
+                    foreach (var weapon in rolledWeapons)
                     {
                         FileMgr.AddEquip(weapon);
                     }
-                    Game.SceneMgr.GetRewardUi("weapon",null, DeadReasultUi, null, null, weaponList1);
+                    Game.SceneMgr.GetRewardUi("weapon",null, DeadReasultUi, null, null, rolledWeapons);
                     break;
                 
                 case "Card":
@@ -392,22 +392,22 @@ namespace UI
                     Game.SceneMgr.GetRewardUi("card",null, DeadReasultUi, null, nowCardlist);
                     break;
                 case "Card_roll":
-                    var cardlist2 = DropMgr.GetCardList(str, (int)num,true);
-                    foreach (var card in cardlist2)
+                    var rolledCards = DropMgr.GetCardList(str, (int)num,true);
+                    foreach (var card in rolledCards)
                     {
                         FileMgr.AddCard(card);
                     }
-                    Game.SceneMgr.GetRewardUi("card",null, DeadReasultUi, null, cardlist2);
+                    Game.SceneMgr.GetRewardUi("card",null, DeadReasultUi, null, rolledCards);
                     break;
                 
                 // A random non-"none" group is picked from the enemy list and written into
                 // _data.scene. The end handling runs before the fight scene loads.
                 case "Battle":
-                    var eventData = JsonDataMgr.GetEnemyListDataConfigByName(str);
-                    if (eventData == null)
+                    var enemyListData = JsonDataMgr.GetEnemyListDataConfigByName(str);
+                    if (enemyListData == null)
                         break;
                     var enemyList = new List<string>();
-                    foreach (var item in eventData.Enemy_group)
+                    foreach (var item in enemyListData.Enemy_group)
                     {
                         if(!item.Value.Equals("none"))
                             enemyList.Add(item.Value);

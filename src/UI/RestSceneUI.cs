@@ -90,12 +90,12 @@ namespace UI
             FileMgr.SetTili(curTi - _event.Choose1.Cost);
             var player = RoleMgr.GetMe().Player;
             // Hp_rec and Mp_rec are fractions of the maximum, not flat amounts.
-            var maxHp = player.GetMaxHp() * _event.Choose1.Hp_rec;
-            FileMgr.AddCurHp(maxHp);
-            var maxMp = player.GetMaxMp() * _event.Choose1.Mp_rec;
-            FileMgr.AddCurMp(maxMp);
+            var hp = player.GetMaxHp() * _event.Choose1.Hp_rec;
+            FileMgr.AddCurHp(hp);
+            var mp = player.GetMaxMp() * _event.Choose1.Mp_rec;
+            FileMgr.AddCurMp(mp);
 
-            SceneMgr.GetRewardUi("quality", "生命值+" + Mathf.Floor(maxHp) + "\n" + "魔法值+" + Mathf.Floor(maxMp));
+            SceneMgr.GetRewardUi("quality", "生命值+" + Mathf.Floor(hp) + "\n" + "魔法值+" + Mathf.Floor(mp));
         }
 
         private void OnButton2()
@@ -134,11 +134,11 @@ namespace UI
             List<int> keys = new List<int>(dic.Keys);
             int h = Random.Range(0, keys.Count);
             var key = keys[h];
-            var skillData1 = dic[key];
+            var picked = dic[key];
             // The name up to and including the last underscore is kept and a literal 1 is added,
             // for example "x_2" becomes "x_1".
-            var index = skillData1.Number.LastIndexOf("_", System.StringComparison.Ordinal);
-            var skillName = skillData1.Number.Substring(0, index + 1) + 1;
+            var index = picked.Number.LastIndexOf("_", System.StringComparison.Ordinal);
+            var skillName = picked.Number.Substring(0, index + 1) + 1;
 
             var skillDataByName = JsonDataMgr.GetSkillDataByName(skillName);
             // If no data matches the new name, the stamina is spent but no card is given.

@@ -73,11 +73,11 @@ namespace UI
                 //刷新
                 else if ("renew".Equals(goodsGameObject.name) && !_bound)
                 {
-                    Button x = goodsGameObject.GetComponent<Button>();
+                    Button renew = goodsGameObject.GetComponent<Button>();
                     // The restock price is shown on the button before any click, taken from the
                     // same ShopData the click later checks against.
                     goodsGameObject.transform.Find("tili/Text").gameObject.GetComponent<Text>().text = data.Renew_cost.ToString();
-                    x.onClick.AddListener(delegate
+                    renew.onClick.AddListener(delegate
                     {
                         // The check is strict: stamina equal to the price is refused, so at least
                         // one point always has to remain. The click takes the price and rebuilds

@@ -48,7 +48,7 @@ namespace UI
             // each card keeps its slot position.
             var skills = Data.FileMgr.GameData.BackpackData.curSkills;
             var index = 0;
-            foreach (var data1 in skills)
+            foreach (var skill in skills)
             {
                 // The post-increment makes the stored index one-based: slot 0 is saved as 1.
                 // OnEnter subtracts one to get it back.
@@ -56,9 +56,9 @@ namespace UI
                 {
                     return;
                 }
-                if (data1 != null)
+                if (skill != null)
                 {
-                    GameObject node=SceneMgr.CardUI(parentNode,new Data.BackCard(){SkillData=data1});
+                    GameObject node=SceneMgr.CardUI(parentNode,new Data.BackCard(){SkillData=skill});
                     if (node != null)
                     {
                         node.AddComponent<UI.Result.SelectUI>();

@@ -27,15 +27,15 @@ namespace UI
         {
             this._isWeared = weared;
             this._equipProperty = equipProperty;
-            List<string> list = equipProperty.skills;
+            List<string> skills = equipProperty.skills;
             // Skill cards are built only when asked, and the panel is not cleared first, so
             // repeated calls add more.
             if (isSelect)
             {
                 int index = 0;
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < skills.Count; i++)
                 {
-                    SkillData skillData = JsonDataMgr.GetSkillDataByName(list[i]);
+                    SkillData skillData = JsonDataMgr.GetSkillDataByName(skills[i]);
                     if (skillData != null)
                     {
                         // The first two skills that resolve go into the upper list and the rest

@@ -27,9 +27,9 @@ namespace UI.Backpack
 
             }
 
-            foreach (Transform transform in target)
+            foreach (Transform child in target)
             {
-                DragUI dragUI = transform.GetComponent<DragUI>();
+                DragUI dragUI = child.GetComponent<DragUI>();
                 if (dragUI != null)
                 {
                     dragUI.OnPointerEnter(eventData);
@@ -49,9 +49,9 @@ namespace UI.Backpack
                 target.parent.Find("texiao").gameObject.SetActive(false);
             }
 
-            foreach (Transform transform in target)
+            foreach (Transform child in target)
             {
-                DragUI dragUI = transform.GetComponent<DragUI>();
+                DragUI dragUI = child.GetComponent<DragUI>();
                 if (dragUI != null)
                 {
                     dragUI.OnPointerExit(eventData);
@@ -63,15 +63,15 @@ namespace UI.Backpack
         {
             foreach (Transform trans in target)
             {
-                Card1UI component = trans.GetComponent<Card1UI>();
-                if (component != null)
+                Card1UI card = trans.GetComponent<Card1UI>();
+                if (card != null)
                 {
-                    component.OnPointerDown(eventData);
+                    card.OnPointerDown(eventData);
                 }
-                Weapon1UI component2 = trans.GetComponent<Weapon1UI>();
-                if (component2 != null)
+                Weapon1UI weapon = trans.GetComponent<Weapon1UI>();
+                if (weapon != null)
                 {
-                    component2.OnPointerDown(eventData);
+                    weapon.OnPointerDown(eventData);
                 }
             }
          
@@ -81,25 +81,25 @@ namespace UI.Backpack
         {
             foreach (Transform trans in target)
             {
-                Card1UI component = trans.GetComponent<Card1UI>();
-                if (component != null)
+                Card1UI card = trans.GetComponent<Card1UI>();
+                if (card != null)
                 {
-                    component.OnPointerUp(eventData);
+                    card.OnPointerUp(eventData);
                 }
 
-                Weapon1UI component2 = trans.GetComponent<Weapon1UI>();
-                if (component2 != null)
+                Weapon1UI weapon = trans.GetComponent<Weapon1UI>();
+                if (weapon != null)
                 {
-                    component2.OnPointerUp(eventData);
+                    weapon.OnPointerUp(eventData);
                 }
             }
         }
 
         public void OnBeginDrag(PointerEventData eventData)
         {
-            foreach (Transform transform in target)
+            foreach (Transform child in target)
             {
-                DragUI dragUI = transform.GetComponent<DragUI>();
+                DragUI dragUI = child.GetComponent<DragUI>();
                 if (dragUI != null)
                 {
                     dragUI.BackOnBeginDrag(eventData);
@@ -110,9 +110,9 @@ namespace UI.Backpack
 
         public void OnDrag(PointerEventData eventData)
         {
-            foreach (Transform transform in target)
+            foreach (Transform child in target)
             {
-                DragUI dragUI = transform.GetComponent<DragUI>();
+                DragUI dragUI = child.GetComponent<DragUI>();
                 if (dragUI != null)
                 {
                     dragUI.BackOnDrag(eventData);
@@ -123,9 +123,9 @@ namespace UI.Backpack
 
         public void OnEndDrag(PointerEventData eventData)
         {
-            foreach (Transform transform in target)
+            foreach (Transform child in target)
             {
-                DragUI dragUI = transform.GetComponent<DragUI>();
+                DragUI dragUI = child.GetComponent<DragUI>();
                 if (dragUI != null)
                 {
                     dragUI.BackOnEndDrag(eventData);

@@ -129,12 +129,12 @@ namespace UI.Backpack
         {
             Vector2 up = Vector2.up;
             Vector2 offset = currentPos - middlePos;
-            float aa = Vector2.Angle(up, offset);
+            float angle = Vector2.Angle(up, offset);
             if (offset.x > 0)
             {
-                aa = 360 - aa;
+                angle = 360 - angle;
             }
-            return Quaternion.Euler(new Vector3(0, 0, aa));
+            return Quaternion.Euler(new Vector3(0, 0, angle));
         }
     }
 }

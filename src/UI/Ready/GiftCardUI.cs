@@ -91,10 +91,10 @@ namespace UI.Ready
         /// _cardsType, which UpdateCardsData reads. Listeners are added on every call, so calling
         /// it twice on one object fires each handler twice.
         /// </summary>
-        public void UpdateUi(int  card)
+        public void UpdateUi(int  index)
         {
             _instance = this;
-            _index = card;
+            _index = index;
             InitToggles();
             InitCards();
             UpdateCardsData();
@@ -119,9 +119,8 @@ namespace UI.Ready
         {
             tip.gameObject.SetActive(false);
             Dictionary<string, int> cards = FileMgr.GameData.PlayerData.Cards;
-            List<CardData> cards1 = JsonDataMgr.SkillConfig.card_config;
-            List<CardData> cards2 = new List<CardData>();
-            foreach (CardData cardData in cards1)
+            List<CardData> owned = new List<CardData>();
+            foreach (CardData cardData in JsonDataMgr.SkillConfig.card_config)
             {
                 if (cards.ContainsKey(cardData.Number) && cards[cardData.Number] == 1)
                 {
@@ -129,19 +128,19 @@ namespace UI.Ready
                     {
                         if (cardData.Rare == 1)
                         {
-                            cards2.Add(cardData);
+                            owned.Add(cardData);
                         }
                     }
                     else if (_index == 1)
                     {
                         if (cardData.Rare == 1 || cardData.Rare == 2)
                         {
-                            cards2.Add(cardData);
+                            owned.Add(cardData);
                         }
                     }
                     else
                     {
-                        cards2.Add(cardData);
+                        owned.Add(cardData);
                     }
                 }
             }
@@ -161,11 +160,11 @@ namespace UI.Ready
 
             if (chooseTags.Count == 0)
             {
-                _cardsData = cards2;
+                _cardsData = owned;
             }
             else
             {
-                foreach (CardData cardData in cards2)
+                foreach (CardData cardData in owned)
                 {
                     Dictionary<string, int> skillTag = cardData.Tag;
                     List<string> keys = new List<string>(skillTag.Keys);

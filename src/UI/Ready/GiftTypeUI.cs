@@ -64,10 +64,10 @@ namespace UI.Ready
         /// Both the choose button and the close button call enter. Closing with a tag selected
         /// therefore still saves it.
         /// </summary>
-        public void UpdateUi(int card)
+        public void UpdateUi(int index)
         {
             _instance = this;
-            _index = card;
+            _index = index;
             InitToggles();
 
             Button btn = transform.Find("center").Find("bg").Find("choose").GetComponent<Button>();
@@ -83,8 +83,8 @@ namespace UI.Ready
             if (ChoiceScene.GetMe())
             {
                 List<int> nocardtype = FileMgr.GameData.GameGiftData.nocardtype;
-                List<CardTagData> cards2 = new List<CardTagData>();
-                foreach (CardTagData cardTagData1 in JsonDataMgr.SkillConfig.card_tag)
+                List<CardTagData> tags = new List<CardTagData>();
+                foreach (CardTagData tagData in JsonDataMgr.SkillConfig.card_tag)
                 {
 
                     // A tag is hidden when its Tag or its Group matches any stored excluded entry.
@@ -97,7 +97,7 @@ namespace UI.Ready
                         {
                             continue;
                         }
-                        if (cardTagData1.Tag == cardData.Tag || cardTagData1.Group == cardData.Group)
+                        if (tagData.Tag == cardData.Tag || tagData.Group == cardData.Group)
                         {
                             flag = false;
                             break;
@@ -106,13 +106,13 @@ namespace UI.Ready
 
                     if (flag)
                     {
-                        cards2.Add(cardTagData1);
+                        tags.Add(tagData);
                     }
                 }
 
-                foreach (CardTagData cardTagData2 in cards2)
+                foreach (CardTagData tagData in tags)
                 {
-                    SceneMgr.CardTagUi(types, cardTagData2);
+                    SceneMgr.CardTagUi(types, tagData);
                 }
             }
         }
